@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Values are positional from zero, so reordering tracks changes their numbers.
+/// </summary>
+public enum BGM
+{
+	startscreen,
+	gameplay,
+	gameplay2
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members and does nothing on its own.
+/// </summary>
+public class RenderCamSetting : MonoBehaviour
+{
+}

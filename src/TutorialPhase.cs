@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Freezes the game when anything enters the trigger and shows the hint for that spot.
+/// </summary>
+public class TutorialPhase : MonoBehaviour
+{
+    public GameObject helpTutorial;
+
+    void OnTriggerEnter(Collider other)
+    {
+        // With timeScale 0 the run stays frozen until a swipe or button sets it back to 1.
+        Time.timeScale = 0;
+        helpTutorial.SetActive(true); 
+    }
+}
