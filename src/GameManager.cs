@@ -1,5 +1,6 @@
 using System;
 using MT.ThirdParty;
+using BG;
 using UnityEngine;
 
 public sealed class GameManager

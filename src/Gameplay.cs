@@ -336,7 +336,7 @@ public class Gameplay : SingletonMonoBehaviour<Gameplay>, GameplayListener
 	private void ChangeBGM()
 	{
 		int num = UnityEngine.Random.Range(0, 2);
-		BGM clipType = (num == 0) ? BGM.music_game1 : BGM.music_game2;
+		BGM clipType = (num == 0) ? BGM.gameplay : BGM.gameplay2;
 
 		AudioManager.Instance.ChangeBGMClip(clipType);
 	}

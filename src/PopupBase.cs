@@ -8,7 +8,7 @@ public class PopupBase : MonoBehaviour {
     private bool isClosing;
     private Animator anim;
 
-    public void Show() {
+    public virtual void Show() {
         // The Animator is only looked up in Show, so PlayCloseAnimaton before a first Show would
         // use a null anim.
         if (anim == null) {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using BG;
-using DG.Tweening;
 
 
 /// <summary>

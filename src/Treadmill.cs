@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.UI;
-using PRIRONOR.TreadmillLanesData;
 
 /// <summary>
 /// Moves a pool of lane objects along the track. It keeps `visibleLanes` of them active, spaced 10

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PRIRONOR.TreadmillLanesData;
 
 /// <summary>
 /// Holds the current theme and picks the matching lane generator for it.

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using BG;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
-using Common.Extension;
-using MyNetwork;
+using BG;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using System.Collections;

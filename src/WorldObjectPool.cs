@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using PRIRONOR.TreadmillLanesData;
 
 /// <summary>
 /// Creates every reusable world object up front so the run never instantiates them. Each getter
