@@ -216,8 +216,9 @@ public static class Commands
 		}
 		var audio = UnityEngine.Object.FindObjectOfType<AudioManager>();
 		var bgm = audio != null ? FieldValue(audio, "bgmSource") as AudioSource : null;
-		Console.WriteLine(bgm == null || bgm.clip == null ? "music: none"
-			: $"music: {bgm.clip.name}{(bgm.mute ? " (muted)" : !bgm.isPlaying ? " (paused)" : "")}");
+		Console.WriteLine((bgm == null || bgm.clip == null ? "music: none"
+			: $"music: {bgm.clip.name}{(bgm.mute ? " (muted)" : !bgm.isPlaying ? " (paused)" : "")}")
+			+ (bgm != null && !audio.SFXEnabled ? ", sounds off" : ""));
 	}
 
 	#endregion

@@ -216,9 +216,10 @@ public static class UiPrefabs
 					i.col = Box(orb, new Vector3(0, TriggerBottom + 0.5f, 0), Vector3.one, true);
 				});
 			}
-		// Swipe steps: each freezes the run until its swipe, which unlocks the next step.
+		// Swipe steps, built from the last: each freezes the run until its swipe, which unlocks the
+		// next step (the last one the shield step).
 		GameObject next = null;
-		foreach (var (move, z, text) in new[] { ("right", 35f, "Swipe right to come back."),
+		foreach (var (move, z, text) in new[] { ("right", 35f, "Swipe right to change lanes."),
 			("left", 28f, "Swipe left to change lanes."), ("slide", 21f, "Swipe down to slide."), ("jump", 14f, "Swipe up to jump.") })
 		{
 			var hint = Step(move + "Hint", text);

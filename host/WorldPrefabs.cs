@@ -60,11 +60,11 @@ public static class WorldPrefabs
 		Hero("hugo", typeof(HugoDisplay), null);
 		Hero("mura", typeof(MuraDisplay), typeof(MuraSkill));
 
-		Gameplay();
+		GameplayPrefab();
 	}
 
 	#region Gameplay
-	static void Gameplay()
+	static void GameplayPrefab()
 	{
 		var hurtFx = Fx("Prefabs/FX/MuraHurtFX");
 		var hitFx = Fx("Prefabs/FX/ObstacleHitFX");

@@ -26,20 +26,22 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> SceneRoots() => roots.Select(t => t.gameObject).ToList();
 
-        /// One frame: fixed steps (physics, triggers, WaitForFixedUpdate), Start and Update, the other resumes
-        /// and Invokes, end of frame, destroys, then Input's key state.
+        /// One frame: finished loads, Start, fixed steps (physics, triggers, WaitForFixedUpdate), Update, the other
+        /// resumes and Invokes, end of frame, destroys, then Input's key state.
         public static void Frame()
         {
             Time.frameCount++;
             Time.unscaledDeltaTime = FrameTime;
             Time.real += FrameTime;
             float dt = FrameTime * Time.timeScale;
-            double target = Time.scaled + dt;
+            Time.now = Time.scaled += dt;
+            Time.deltaTime = dt;
             behaviours.RemoveAll(b => b.destroyed);
             AsyncOperation.FinishDue();
+            StartPending();
 
             Time.deltaTime = Time.fixedDeltaTime;
-            while (Time.fixedTime + Time.fixedDeltaTime <= target + 1e-7)
+            while (Time.fixedTime + Time.fixedDeltaTime <= Time.scaled + 1e-7)
             {
                 Time.fixedTime += Time.fixedDeltaTime;
                 Time.now = Time.fixedTime;
@@ -47,17 +49,10 @@ namespace UnityEngine
                 Physics.Step();
                 Coroutine.ResumeFixed();
             }
-            Time.scaled = Time.now = target;
+            Time.now = Time.scaled;
             Time.deltaTime = dt;
 
-            MonoBehaviour[] list = behaviours.ToArray();
-            foreach (MonoBehaviour mb in list)
-                if (mb.live && !mb.started)
-                {
-                    mb.started = true;
-                    if (Call(mb, "Start") is IEnumerator routine) mb.StartCoroutine(routine);
-                }
-            foreach (MonoBehaviour mb in list)
+            foreach (MonoBehaviour mb in StartPending())
                 if (mb.live && mb.started) Call(mb, "Update");
             tick++;
             Coroutine.ResumeUpdate();
@@ -67,6 +62,20 @@ namespace UnityEngine
             Coroutine.ResumeEndOfFrame();
             RunDue(doomed, d => d.at, d => DestroyNow(d.obj));
             Input.EndFrame();
+        }
+
+        /// Start, once, for live behaviours that have not had it (before the fixed steps, as Unity's early update,
+        /// and again before Update for those made during the fixed steps); returns the behaviours it went over.
+        static MonoBehaviour[] StartPending()
+        {
+            MonoBehaviour[] list = behaviours.ToArray();
+            foreach (MonoBehaviour mb in list)
+                if (mb.live && !mb.started)
+                {
+                    mb.started = true;
+                    if (Call(mb, "Start") is IEnumerator routine) mb.StartCoroutine(routine);
+                }
+            return list;
         }
 
         static void RunDue<T>(List<T> list, Func<T, double> at, Action<T> run)
@@ -150,8 +159,10 @@ namespace UnityEngine
             {
                 go.dying = true;
                 RefreshTree(go);
-                foreach (MonoBehaviour mb in go.GetComponentsInChildren<MonoBehaviour>(true)) Kill(mb);
-                foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) t.gameObject.destroyed = t.destroyed = true;
+                Component[] all = go.GetComponentsInChildren<Component>(true);
+                foreach (Component c in all)
+                    if (c is MonoBehaviour mb) Kill(mb);
+                foreach (Component c in all) c.destroyed = c.gameObject.destroyed = true;
                 go.transform.Detach();
             }
             else if (obj is Component c)

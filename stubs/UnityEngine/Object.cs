@@ -70,7 +70,7 @@ namespace UnityEngine
             GameObject copy = CopyTree(source, map);
             copy.name = source.name + "(Clone)";
             foreach (var pair in map.ToArray())
-                if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map);
+                if (pair.Key is Component c) CopyFields(c, pair.Value, map);
 
             Transform from = source.transform, to = copy.transform;
             Vector3 worldPosition = position ?? from.position;
@@ -122,7 +122,7 @@ namespace UnityEngine
         }
 
         static bool IsSerialized(FieldInfo f) => !f.IsInitOnly && !f.IsNotSerialized && IsSerializable(f.FieldType)
-            && (f.IsPublic || f.CustomAttributes.Any(a => a.AttributeType.Name == "SerializeField"));
+            && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
 
         static bool IsSerializable(Type t)
         {

@@ -78,7 +78,11 @@ namespace UnityEngine
             Siblings?.Remove(this);
             parentT = p;
             if (!(p is null)) p.children.Add(this);
-            else if (!(gameObject.asset = asset)) EngineHost.roots.Add(this);
+            else
+            {
+                gameObject.asset = asset;
+                if (!asset) EngineHost.roots.Add(this);
+            }
             if (worldPositionStays)
             {
                 position = pos;
