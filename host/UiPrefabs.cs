@@ -53,7 +53,7 @@ public static class UiPrefabs
 		Panel<CountDownUI>(HudPath + "CountDownUI");
 
 		var boostRow = BoostRow("PrepareBoostItem");
-		var passiveRow = BoostRow("PrepareBoostItemPassive");
+		var passiveRow = BoostRow("PrepareBoostItemPassive", true);
 		Popup<PreparePlay>("PreparePlay", p => p.list = Child<ItemList>(p.gameObject, "list", l =>
 		{
 			l.prefab = boostRow;
@@ -116,21 +116,35 @@ public static class UiPrefabs
 			{
 				c.prefab = coinRow;
 				c.packSprites = products.Take(3).Select(Build.Sprite).ToArray();
-				c.loading = Hidden(c.gameObject, "loading");
+				Label(c.loading = Hidden(c.gameObject, "loading"), "text", "Loading...");
 			});
 			s.shopBoostItem = Child<ShopBoostItem>(s.gameObject, "shopBoostItem", b => b.prefab = boostRow);
 			s.shopPack = Child<ShopPack>(s.gameObject, "shopPack", p =>
 			{
 				p.prefab = packRow;
 				p.packIcons = products.Skip(3).Select(Build.Sprite).ToArray();
-				p.loading = Hidden(p.gameObject, "loading");
+				Label(p.loading = Hidden(p.gameObject, "loading"), "text", "Loading...");
 			});
+			// The tab bar below the lists, with its labels; the open tab's button is not interactable.
+			s.coinShopBtn = Child<Button>(s.gameObject, "coinShopBtn", b => b.onClick.AddListener(s.ClickShopCoin));
+			s.coinShopTxt = Label(s.coinShopBtn.gameObject, "coinShopTxt", "Coin");
+			s.shopItemBtn = Child<Button>(s.gameObject, "shopItemBtn", b => b.onClick.AddListener(s.ClickShopItem));
+			s.shopItemTxt = Label(s.shopItemBtn.gameObject, "shopItemTxt", "Item");
+			s.shopPackBtn = Child<Button>(s.gameObject, "shopPackBtn", b => b.onClick.AddListener(s.ClickShopPack));
+			s.shopPackTxt = Label(s.shopPackBtn.gameObject, "shopPackTxt", "Pack");
+			// Shown on the coin and pack tabs until a purchase disables the ads.
+			Label(s.adsText = Hidden(s.gameObject, "adsText"), "text", "Any purchase removes the ads");
 		});
 	}
 
-	/// A row of the prepare-play list; its "+" badge shows for Revive only.
-	static PrepareBoostItemUI BoostRow(string name) =>
-		Row<PrepareBoostItemUI>(name, r => r.plusIcon = Hidden(r.gameObject, "plusIcon"));
+	/// A row of the prepare-play list; its "+" badge shows for Revive only. A passive row (Revive,
+	/// Start Dash) only shows the amount: its toggle is hidden.
+	static PrepareBoostItemUI BoostRow(string name, bool passive = false) =>
+		Row<PrepareBoostItemUI>(name, r =>
+		{
+			r.plusIcon = Hidden(r.gameObject, "plusIcon");
+			if (passive) r.toggle = Child<Toggle>(r.gameObject, "toggle", null, false);
+		});
 
 	static void DebugOverlay()
 	{
@@ -173,24 +187,26 @@ public static class UiPrefabs
 				Label(Child<Button>(step, label, b => b.onClick.AddListener(onClick)).gameObject, "text", label);
 			return step;
 		}
+		void Hides(GameObject shown, params GameObject[] steps) => Build.Add<HideOnShow>(shown, h => h.steps = steps);
 		tp.phase0 = Step("phase0", "Welcome, runner! Shall we learn the basics?", ("Start", tp.GoPhase1), ("Skip", tp.SkipTutorial));
 		tp.phase1 = Step("phase1", "Before a run, pick a boost to take along.", ("Next", tp.GoPhase2));
 		tp.phase2 = Step("phase2", "Choose the Shield Barrier.", ("Shield Barrier", tp.SetBoostItemTutorial));
 		tp.phase3 = Step("phase3", "Your shield is packed. Let's run!", ("Play", tp.ToTutorial));
-		tp.phase4 = Step("phase4", "Tap your item to raise the shield.");
 		tp.phase5 = Step("phase5", "The coins you pick up are counted here.");
 		tp.phase6 = Step("phase6", "Your score grows as you run.");
 		tp.phase8 = Step("phase8", "Tap here to pause.");
 		tp.phase7 = Step("phase7", "Swipe to change lanes, jump and slide.");
 		Build.Add<TutorialPhase7>(tp.phase7, p => p.phase8 = tp.phase8);
+		Hides(tp.phase7, tp.phase3);
 		tp.phase9 = Step("phase9", "Revive items let you run on after a crash.");
-		tp.phase10 = Step("phase10", "Your mana is full: tap your skill!", ("OK", tp.GoPhase10));
-		Build.Add<UseSkillAnimationForce>(tp.phase10);
+		// The hint that using the item (GoPhase11) or the skill (GoPhase10) hides.
+		tp.phase10 = Step("phase10", "Tap your item to raise the shield, or your skill when it is ready.");
 		tp.phase11 = Step("phase11", "Shield used!");
 		tp.phase11UI = Step("phase11UI", "The shield takes one hit for you.");
 		tp.phase14 = Step("phase14", "You are ready. Have a good run!", ("Finish", tp.EndTutorial));
 		tp.dimmer = Hidden(root, "dimmer");
 		var finish = Step("finish", "Well done!", ("Next", tp.GoPhase14));
+		Hides(tp.phase14, tp.phase7, tp.phase8, tp.phase11UI, finish);
 
 		var track = Build.Obj("Track", root.transform);
 		track.transform.localPosition = -tutorialSpawn;
@@ -223,7 +239,8 @@ public static class UiPrefabs
 			("left", 28f, "Swipe left to change lanes."), ("slide", 21f, "Swipe down to slide."), ("jump", 14f, "Swipe up to jump.") })
 		{
 			var hint = Step(move + "Hint", text);
-			var unlocks = next ?? Trigger<TutorialPhase>(41, p => p.helpTutorial = tp.phase4, false);
+			var unlocks = next ?? Trigger<TutorialPhase>(41, p => p.helpTutorial = tp.phase10, false);
+			Hides(unlocks, hint);
 			Build.Add<SwipeTutorial>(hint, s =>
 			{
 				s.jump = move == "jump";
@@ -243,6 +260,8 @@ public static class UiPrefabs
 			o.col = new[] { Box(o.gameObject, new Vector3(0, TriggerBottom + 1f, 0), new Vector3(TrackWidth, 2f, 1f), true) };
 		});
 		Trigger<TutorialPhase>(50, p => p.helpTutorial = tp.phase10);
+		// Oliver's skill pose, forced once the run goes on.
+		Trigger<TutorialPhaseTrigger>(50, t => t.target = Build.Add<UseSkillAnimationForce>(Hidden(track, "skillPose")).gameObject);
 		Trigger<TutorialPhase>(56, p => p.helpTutorial = finish);
 	});
 
@@ -251,6 +270,17 @@ public static class UiPrefabs
 		var go = Build.Obj(name, parent.transform, active);
 		go.transform.localPosition = new Vector3(x, 0, z);
 		return go;
+	}
+
+	/// Stands in for the tutorial prefab's inspector wiring that no script does: when this object
+	/// shows, the steps it follows are hidden (and a swipe hint stops reading swipes).
+	public class HideOnShow : MonoBehaviour
+	{
+		public GameObject[] steps;
+		void OnEnable()
+		{
+			foreach (var step in steps) step.SetActive(false);
+		}
 	}
 
 	static BoxCollider Box(GameObject go, Vector3 center, Vector3 size, bool trigger) =>

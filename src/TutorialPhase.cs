@@ -11,6 +11,7 @@ public class TutorialPhase : MonoBehaviour
     {
         // With timeScale 0 the run stays frozen until a swipe or button sets it back to 1.
         Time.timeScale = 0;
+        SingletonMonoBehaviour<Gameplay>.Instance.DisableController();
         helpTutorial.SetActive(true); 
     }
 }
