@@ -88,7 +88,7 @@ public static class Commands
 			Console.WriteLine("tapped " + name);
 			method.Invoke(c, values);
 		}
-		else if (FieldValue(c, member) is Selectable s && (s is Button || s is Toggle) && s.IsActive() && s.interactable)
+		else if (Pressable(FieldValue(c, member)) is Selectable s && (s is Button || s is Toggle) && s.IsActive() && s.interactable)
 		{
 			Console.WriteLine("tapped " + name);
 			if (s is Button b) b.onClick.Invoke();
@@ -101,6 +101,9 @@ public static class Commands
 		}
 		Run(1);
 	}
+
+	/// A Button or Toggle field, or a GameObject field holding one.
+	static object Pressable(object field) => field is GameObject go ? go.GetComponent<Selectable>() : field;
 
 	static int Arity(MethodInfo m) => m.GetParameters().Count(p => p.ParameterType != typeof(PointerEventData));
 

@@ -41,6 +41,7 @@ public static class UiPrefabs
 			m.swipeRotate = Child<SwipeRotate>(m.gameObject, "swipeRotate", s => Build.Add<EventTrigger>(s.gameObject));
 			// Shown when a rewarded ad is ready.
 			m.watchAd = Hidden(m.gameObject, "watchAd");
+			m.rateBtn = Child<Button>(m.gameObject, "rateBtn", b => b.onClick.AddListener(m.ClickRateUs)).gameObject;
 		});
 		Panel<GameplayUI>(UiPath + "GameplayUI", g =>
 		{
@@ -95,7 +96,7 @@ public static class UiPrefabs
 			r.rateUsPanel = Build.Obj("rateUsPanel", r.transform);
 			r.rewardMessage = Child<TextMeshProUGUI>(r.rateUsPanel, "rewardMessage");
 			r.giftPanel = Hidden(r.gameObject, "giftPanel");
-			r.giftImage = Build.Obj("giftImage", r.giftPanel.transform);
+			Label(r.giftImage = Build.Obj("giftImage", r.giftPanel.transform), "text", "Shield Barrier x5");
 		});
 		Popup<MessagePopup>("MessagePopup");
 
@@ -192,11 +193,13 @@ public static class UiPrefabs
 		tp.phase1 = Step("phase1", "Before a run, pick a boost to take along.", ("Next", tp.GoPhase2));
 		tp.phase2 = Step("phase2", "Choose the Shield Barrier.", ("Shield Barrier", tp.SetBoostItemTutorial));
 		tp.phase3 = Step("phase3", "Your shield is packed. Let's run!", ("Play", tp.ToTutorial));
+		tp.phase4 = Step("phase4", "Your item waits here.");
 		tp.phase5 = Step("phase5", "The coins you pick up are counted here.");
 		tp.phase6 = Step("phase6", "Your score grows as you run.");
 		tp.phase8 = Step("phase8", "Tap here to pause.");
 		tp.phase7 = Step("phase7", "Swipe to change lanes, jump and slide.");
 		Build.Add<TutorialPhase7>(tp.phase7, p => p.phase8 = tp.phase8);
+		// The run's first hint replaces the Play step.
 		Hides(tp.phase7, tp.phase3);
 		tp.phase9 = Step("phase9", "Revive items let you run on after a crash.");
 		// The hint that using the item (GoPhase11) or the skill (GoPhase10) hides.
@@ -206,7 +209,6 @@ public static class UiPrefabs
 		tp.phase14 = Step("phase14", "You are ready. Have a good run!", ("Finish", tp.EndTutorial));
 		tp.dimmer = Hidden(root, "dimmer");
 		var finish = Step("finish", "Well done!", ("Next", tp.GoPhase14));
-		Hides(tp.phase14, tp.phase7, tp.phase8, tp.phase11UI, finish);
 
 		var track = Build.Obj("Track", root.transform);
 		track.transform.localPosition = -tutorialSpawn;
@@ -233,7 +235,7 @@ public static class UiPrefabs
 				});
 			}
 		// Swipe steps, built from the last: each freezes the run until its swipe, which unlocks the
-		// next step (the last one the shield step).
+		// next step (the last one the item step), and that hides the hint.
 		GameObject next = null;
 		foreach (var (move, z, text) in new[] { ("right", 35f, "Swipe right to change lanes."),
 			("left", 28f, "Swipe left to change lanes."), ("slide", 21f, "Swipe down to slide."), ("jump", 14f, "Swipe up to jump.") })
@@ -263,6 +265,8 @@ public static class UiPrefabs
 		// Oliver's skill pose, forced once the run goes on.
 		Trigger<TutorialPhaseTrigger>(50, t => t.target = Build.Add<UseSkillAnimationForce>(Hidden(track, "skillPose")).gameObject);
 		Trigger<TutorialPhase>(56, p => p.helpTutorial = finish);
+		// The closing step replaces what the run showed.
+		Hides(tp.phase14, tp.phase7, tp.phase8, tp.phase11UI, tp.phase11Gameplay, finish);
 	});
 
 	static GameObject At(GameObject parent, string name, float x, float z, bool active = true)

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Freezes the game when anything enters the trigger and shows the hint for that spot.
+/// Freezes the game and the hero's controls when anything enters the trigger and shows the hint for
+/// that spot; the tutorial's swipe steps move the hero from then on.
 /// </summary>
 public class TutorialPhase : MonoBehaviour
 {

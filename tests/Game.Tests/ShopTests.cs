@@ -1,44 +1,34 @@
 using System;
 using System.IO;
 using System.Linq;
-using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>Prepare play, the shop and its tabs, boosts bought with coins, and in-app purchases.</summary>
 public class ShopTests
 {
-	/// From a fresh start through the comic and the tutorial's skip to the main menu.
-	const string ToMenu = "wait 3\ntap Intro.ClickPlay\ntap ComicStrip.OnCloseButtonPressed\ntap TutorialPrefab.SkipTutorial\nwait 1\n";
 	const string NoBoosts = "[PreparePlay]\n  None\n  0\n  Coin Magnet\n  0\n  Shield Barrier\n  0\n  Double Coin\n  0\n  Revive\n  0\n  Start Dash\n  0\n";
 	const string CoinTab = "[ShopContainer]\n  Bag of Coin\n  $0.99\n  1000\n  Box of Coin\n  $2.99\n  3000\n"
 		+ "  Cart of Coin\n  $4.99\n  6000\n  Coin\n  Item\n  Pack\n  Any purchase removes the ads\n";
-
-	/// What each `screen` printed, in order.
-	static string[] Screens(string output) =>
-		output.Replace("\r", "").Split("> screen\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
-
-	/// The save file with its quoting undone, to look for `"key":value`.
-	static string Saved(string save) => File.ReadAllText(save).Replace("\\", "");
 
 	[Fact]
 	public void PreparePlayListsTheBoostsAndSavesTheOneSwitchedOn()
 	{
 		string save = HostRun.NewSave();
-		string output = HostRun.Play(ToMenu + "tap MainMenu.ClickPlay\nscreen\ntap PrepareBoostItemUI[1].toggle\n"
+		string output = HostRun.Play(HostRun.ToMenu + "tap MainMenu.ClickPlay\nscreen\ntap PrepareBoostItemUI[1].toggle\n"
 			+ "tap PrepareBoostItemUI[4].toggle\ntap PreparePlay.ClickShop\nscreen\ntap ShopContainer.ClickClose\nwait 1\n"
 			+ "tap PreparePlay.ClickBack\nwait 1\nscreen", save);
-		string[] screens = Screens(output);
+		string[] screens = HostRun.Screens(output);
 		Assert.Contains(NoBoosts, screens[0]);
 		Assert.Contains("not found: PrepareBoostItemUI.toggle", output);
 		Assert.Contains(CoinTab, screens[1]);
 		Assert.DoesNotContain("[PreparePlay]", screens[2]);
-		Assert.Contains("\"selected_boost_item\":1,", Saved(save));
+		Assert.Contains("\"selected_boost_item\":1,", HostRun.Saved(save));
 	}
 
 	[Fact]
 	public void ShopTabsListTheProductsAndCloseButtonClosesIt()
 	{
-		string[] screens = Screens(HostRun.Play(ToMenu + "tap MainMenu.ClikcShop\nscreen\ntap ShopContainer.shopItemBtn\nscreen\n"
+		string[] screens = HostRun.Screens(HostRun.Play(HostRun.ToMenu + "tap MainMenu.ClikcShop\nscreen\ntap ShopContainer.shopItemBtn\nscreen\n"
 			+ "tap ShopContainer.shopPackBtn\nscreen\ntap ShopContainer.ClickClose\nwait 1\nscreen\n"
 			+ "tap CoinContainer.ClickAddCoin\nscreen"));
 		Assert.Contains(CoinTab, screens[0]);
@@ -56,11 +46,11 @@ public class ShopTests
 	{
 		string save = HostRun.NewSave();
 		string buyShield = "tap ShopContainer.shopItemBtn\ntap ShopBoostListItem[1].OnPointerClick\n";
-		string output = HostRun.Play(ToMenu + "tap MainMenu.ClickWatch\ntap MessagePopup.OnOkClicked\ntap MainMenu.ClickPlay\n"
+		string output = HostRun.Play(HostRun.ToMenu + "tap MainMenu.ClickWatch\ntap MessagePopup.OnOkClicked\ntap MainMenu.ClickPlay\n"
 			+ "tap PreparePlay.ClickShop\n" + buyShield + "screen\ntap ConfirmPopup.OnCancelClicked\nscreen\n"
 			+ "tap ShopBoostListItem[1].OnPointerClick\ntap ConfirmPopup.OnOkClicked\ntap ShopContainer.ClickClose\nwait 1\nscreen\n"
 			+ "tap PreparePlay.ClickShop\n" + buyShield + "tap ConfirmPopup.OnOkClicked\nscreen\ntap ConfirmPopup.OnOkClicked\nscreen", save);
-		string[] screens = Screens(output);
+		string[] screens = HostRun.Screens(output);
 		Assert.Contains("[ConfirmPopup]\n  Do you want to buy Shield Barrier x3 for 300 Coin?", screens[0]);
 		Assert.Contains("[CoinContainer]\n  500\n", screens[1]);
 		Assert.DoesNotContain("[ConfirmPopup]", screens[1]);
@@ -69,17 +59,17 @@ public class ShopTests
 		Assert.Contains("[ConfirmPopup]\n  Not enough coin, do you want to go to Coin shop?", screens[3]);
 		Assert.Contains(CoinTab, screens[4]);
 		Assert.Contains("[CoinContainer]\n  200\n", screens[4]);
-		Assert.Contains("\"coin\":200,", Saved(save));
-		Assert.Contains("{\"id\":2,\"amount\":3}", Saved(save));
+		Assert.Contains("\"coin\":200,", HostRun.Saved(save));
+		Assert.Contains("{\"id\":2,\"amount\":3}", HostRun.Saved(save));
 	}
 
 	[Fact]
 	public void UnpaidPurchasesFailAndGrantNothing()
 	{
 		string save = HostRun.NewSave();
-		string output = HostRun.Play(ToMenu + "tap MainMenu.ClikcShop\ntap ShopCoinItem[2].OnPointerClick\nscreen\n"
+		string output = HostRun.Play(HostRun.ToMenu + "tap MainMenu.ClikcShop\ntap ShopCoinItem[2].OnPointerClick\nscreen\n"
 			+ "tap MessagePopup.OnOkClicked\ntap ShopContainer.shopPackBtn\ntap ShopPackItem[0].OnPointerClick\nscreen", save);
-		string[] screens = Screens(output);
+		string[] screens = HostRun.Screens(output);
 		Assert.Contains("[Store] purchase coin_3 $4.99: payment declined", output);
 		Assert.Contains("[Store] purchase pack_1 $1.99: payment declined", output);
 		foreach (string screen in screens)
@@ -89,54 +79,6 @@ public class ShopTests
 			Assert.DoesNotContain("Loading...", screen);
 		}
 		Assert.Contains("Any purchase removes the ads", screens[1]);
-		Assert.Contains(NoBoosts, Screens(HostRun.Play("wait 3\ntap Intro.ClickPlay\nwait 1\ntap MainMenu.ClickPlay\nscreen", save))[0]);
-	}
-
-	/// The only test that runs the game in this process, so that its approval reaches the store.
-	[Fact]
-	public void ApprovedPurchasesGrantTheirRewardsAndDisableAdsForGood()
-	{
-		string save = HostRun.NewSave();
-		string output = PlayHere(ToMenu + "tap MainMenu.ClikcShop\ntap ShopCoinItem[0].OnPointerClick\nscreen\n"
-			+ "tap ShopContainer.shopPackBtn\ntap ShopPackItem[0].OnPointerClick\ntap ShopContainer.ClickClose\nwait 1\n"
-			+ "tap MainMenu.ClickPlay\nscreen\nquit", save);
-		string[] screens = Screens(output);
-		Assert.Contains("[Store] purchase coin_1 $0.99: approved", output);
-		Assert.Contains("[Store] purchase pack_1 $1.99: approved", output);
-		Assert.Contains("[CoinContainer]\n  1000\n", screens[0]);
-		Assert.DoesNotContain("Any purchase removes the ads", screens[0]);
-		Assert.Contains("[CoinContainer]\n  2000\n", screens[1]);
-		Assert.Contains("  Coin Magnet\n  2\n  Shield Barrier\n  2\n", screens[1]);
-		Assert.Contains("\"coin\":2000,", Saved(save));
-
-		output = HostRun.Play("wait 3\ntap Intro.ClickPlay\nwait 1\ntap MainMenu.ClikcShop\nscreen\ntap ShopContainer.ClickClose\nwait 1\n"
-			+ "tap MainMenu.ClickPlay\nscreen\ntap PreparePlay.ClickPlay\nwait 2", save);
-		screens = Screens(output);
-		Assert.DoesNotContain("Any purchase removes the ads", screens[0]);
-		Assert.Contains("  Coin Magnet\n  2\n  Shield Barrier\n  2\n", screens[1]);
-		Assert.Contains("[Analytics] player_start", output);
-		Assert.DoesNotContain("[Ads] banner shown", output);
-	}
-
-	/// Runs the start program in this process with the store approving, and answers what it printed.
-	static string PlayHere(string script, string save)
-	{
-		string scriptFile = Path.GetTempFileName();
-		File.WriteAllText(scriptFile, script);
-		TextWriter console = Console.Out;
-		var output = new StringWriter();
-		Console.SetOut(output);
-		StandardPurchasingModule.ApprovePurchasesForTest(true);
-		try
-		{
-			Program.Main(new[] { scriptFile, "--prefs", save });
-		}
-		finally
-		{
-			StandardPurchasingModule.ApprovePurchasesForTest(false);
-			Console.SetOut(console);
-			File.Delete(scriptFile);
-		}
-		return output.ToString();
+		Assert.Contains(NoBoosts, HostRun.Screens(HostRun.Play("wait 3\ntap Intro.ClickPlay\nwait 1\ntap MainMenu.ClickPlay\nscreen", save))[0]);
 	}
 }

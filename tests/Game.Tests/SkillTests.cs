@@ -36,17 +36,19 @@ public class SkillTests
 		return output.Split("> " + command + "\n").Skip(1).Select(s => s.Split("> ")[0]).ToArray();
 	}
 
-	/// A value of the hero line printed by world (x, y, z, speed) or the HUD's mana or coins.
+	/// A value of the hero line printed by world: x, y, z or speed.
 	static float Hero(string world, string key)
 	{
 		return float.Parse(Regex.Match(world, " " + key + "=([-\\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
 	}
 
+	/// A number on the run's HUD printed by screen: line 0 the coins, 2 the mana.
 	static int Hud(string screen, int line)
 	{
 		return int.Parse(screen.Split('\n')[line + 1].Trim());
 	}
 
+	/// Asserts that this many of the skill button's taps used the hero's skill.
 	static void Used(string output, string hero, int taps)
 	{
 		Assert.Equal(taps, After(output, Tap.Trim()).Count(t => t.Contains("use_hero_skill {item_id=" + hero + "}")));
