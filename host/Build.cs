@@ -109,6 +109,15 @@ public static class Build
 		return null;
 	}
 
+	/// A box collider on go, in go's local space.
+	public static BoxCollider Box(GameObject go, Vector3 center, Vector3 size, bool trigger) =>
+		Add<BoxCollider>(go, b =>
+		{
+			b.center = center;
+			b.size = size;
+			b.isTrigger = trigger;
+		});
+
 	public static Sprite Sprite(string name) => (Sprite)Blank(typeof(Sprite), name);
 	public static AudioClip Clip(string name) => (AudioClip)Blank(typeof(AudioClip), name);
 
@@ -117,11 +126,5 @@ public static class Build
 		var asset = (UnityEngine.Object)Activator.CreateInstance(type, true);
 		asset.name = name;
 		return asset;
-	}
-
-	public static T Find<T>(GameObject root) where T : Component
-	{
-		var found = root.GetComponentsInChildren<T>(true);
-		return found.Length > 0 ? found[0] : null;
 	}
 }

@@ -212,11 +212,11 @@ public static class UiPrefabs
 
 		var track = Build.Obj("Track", root.transform);
 		track.transform.localPosition = -tutorialSpawn;
-		Box(track, new Vector3(0, -0.5f, 32.5f), new Vector3(TrackWidth, 1f, 75f), false);
+		Build.Box(track, new Vector3(0, -0.5f, 32.5f), new Vector3(TrackWidth, 1f, 75f), false);
 		GameObject Trigger<T>(float z, Action<T> init, bool active = true) where T : Component
 		{
 			var go = At(track, typeof(T).Name, 0, z, active);
-			Box(go, new Vector3(0, TriggerBottom + 2f, 0), new Vector3(TrackWidth, 4f, 1f), true);
+			Build.Box(go, new Vector3(0, TriggerBottom + 2f, 0), new Vector3(TrackWidth, 4f, 1f), true);
 			Build.Add(go, init);
 			return go;
 		}
@@ -231,7 +231,7 @@ public static class UiPrefabs
 				Build.Add<LaneItem>(orb, i =>
 				{
 					i.itemType = LaneItemType.Mana;
-					i.col = Box(orb, new Vector3(0, TriggerBottom + 0.5f, 0), Vector3.one, true);
+					i.col = Build.Box(orb, new Vector3(0, TriggerBottom + 0.5f, 0), Vector3.one, true);
 				});
 			}
 		// Swipe steps, built from the last: each freezes the run until its swipe, which unlocks the
@@ -259,7 +259,7 @@ public static class UiPrefabs
 		Build.Add<ObstacleInfo>(tp.phase11Gameplay, o =>
 		{
 			o.isInUse = true;
-			o.col = new[] { Box(o.gameObject, new Vector3(0, TriggerBottom + 1f, 0), new Vector3(TrackWidth, 2f, 1f), true) };
+			o.col = new[] { Build.Box(o.gameObject, new Vector3(0, TriggerBottom + 1f, 0), new Vector3(TrackWidth, 2f, 1f), true) };
 		});
 		Trigger<TutorialPhase>(50, p => p.helpTutorial = tp.phase10);
 		// Oliver's skill pose, forced once the run goes on.
@@ -287,13 +287,6 @@ public static class UiPrefabs
 		}
 	}
 
-	static BoxCollider Box(GameObject go, Vector3 center, Vector3 size, bool trigger) =>
-		Build.Add<BoxCollider>(go, b =>
-		{
-			b.center = center;
-			b.size = size;
-			b.isTrigger = trigger;
-		});
 	#endregion
 
 	#region Helpers

@@ -133,7 +133,7 @@ public static class WorldPrefabs
 			d.GetType().GetField("magnet").SetValue(d, Build.Obj("magnet", go.transform, false));
 			if (skill != null && go.AddComponent(skill) is CharlesSkill charles)
 				charles.bomb = Build.Obj("bomb", go.transform, false);
-			Box(go, new Vector3(0, 0.6f, 0), new Vector3(0.8f, 0.8f, 0.8f), true);
+			Build.Box(go, new Vector3(0, 0.6f, 0), new Vector3(0.8f, 0.8f, 0.8f), true);
 			Build.Add<Rigidbody>(go);
 		});
 	}
@@ -148,7 +148,7 @@ public static class WorldPrefabs
 				i.itemType = type;
 				i.magnetable = magnetable;
 				i.released = true;      // free in the pool until a lane places it
-				i.col = Box(go, new Vector3(0, 0.5f, 0), new Vector3(0.6f, 0.8f, 0.6f), true);
+				i.col = Build.Box(go, new Vector3(0, 0.5f, 0), new Vector3(0.6f, 0.8f, 0.6f), true);
 			});
 		});
 	}
@@ -159,7 +159,7 @@ public static class WorldPrefabs
 		{
 			go.tag = tag;
 			var anim = Build.Add<Animator>(go);
-			var box = Box(go, new Vector3(0, 0.5f, 0), new Vector3(1f, 1.2f, 1f), true);
+			var box = Build.Box(go, new Vector3(0, 0.5f, 0), new Vector3(1f, 1.2f, 1f), true);
 			var r = routine(go);
 			Build.Add<EnemyInfo>(go, e =>
 			{
@@ -175,13 +175,6 @@ public static class WorldPrefabs
 		Build.Add<T>(Build.Obj(name, parent.transform),
 			r => r.materials = Enumerable.Range(0, materials).Select(i => new Material { name = name + i }).ToArray());
 
-	static BoxCollider Box(GameObject go, Vector3 center, Vector3 size, bool trigger) =>
-		Build.Add<BoxCollider>(go, b =>
-		{
-			b.center = center;
-			b.size = size;
-			b.isTrigger = trigger;
-		});
 	#endregion
 
 	#region Lanes and obstacles
@@ -240,7 +233,7 @@ public static class WorldPrefabs
 			l.lTheme = theme;
 			// Ground strips, top at y 0, 1 deep.
 			l.col = Strips.SelectMany(s => Ground(type, s == pos).Select(z =>
-				Box(go, new Vector3(StripX[s], -0.5f, (z.from + z.to) / 2), new Vector3(StripWidth, 1f, z.to - z.from), false))).ToArray();
+				Build.Box(go, new Vector3(StripX[s], -0.5f, (z.from + z.to) / 2), new Vector3(StripWidth, 1f, z.to - z.from), false))).ToArray();
 		}));
 		return path;
 	}
@@ -285,7 +278,7 @@ public static class WorldPrefabs
 			go.tag = type == ObstacleType.Slide ? "Slideable" : "Obstacle";
 			float height = type == ObstacleType.Jumpable ? 0.3f : type == ObstacleType.Slide ? 2f : 1.5f;
 			var box = size == 2 ? new Vector3(-1f, height / 2, 0) : new Vector3(0, height / 2, 0);
-			o.col = new[] { Box(go, box, new Vector3(size == 2 ? 3.5f : 1.2f, height, type == ObstacleType.Collider ? 1f : 0.5f), true) };
+			o.col = new[] { Build.Box(go, box, new Vector3(size == 2 ? 3.5f : 1.2f, height, type == ObstacleType.Collider ? 1f : 0.5f), true) };
 		}));
 		return path;
 	}
