@@ -248,20 +248,20 @@ public static class Commands
 		};
 		Console.WriteLine($"hero x={F(p.x)} y={F(p.y)} z={F(p.z)} lane={lane} state={state} speed={F((float)FieldValue(hero, "movementSpeed"))}");
 		Ahead<LaneInfo>(p.z - 10f, l => l.isInUse, l => $"lane {l.laneType} {l.lanePos} {l.laneSpecial} {l.lTheme}", false);
-		Ahead<ObstacleInfo>(p.z, o => o.isInUse, o => $"obstacle {o.obsType}", false);
+		Ahead<ObstacleInfo>(p.z, o => o.isInUse, o => $"obstacle {o.obsType}", false, o => " blocks=" + o.GetBlockedPosition().ToString().Replace(", ", "|"));
 		Ahead<EnemyInfo>(p.z, e => e.IsActive(), e => $"enemy {e.enemyId}", false);
 		Ahead<LaneItem>(p.z, i => !i.released, i => $"item {i.itemType}", true);
 	}
 
-	/// Prints the active T in use between from and AheadDistance past it, sorted by z.
-	static void Ahead<T>(float from, Func<T, bool> inUse, Func<T, string> describe, bool withY) where T : Component
+	/// Prints the active T in use between from and AheadDistance past it, sorted by z, with its tail after z.
+	static void Ahead<T>(float from, Func<T, bool> inUse, Func<T, string> describe, bool withY, Func<T, string> tail = null) where T : Component
 	{
 		foreach (var c in UnityEngine.Object.FindObjectsOfType<T>().Where(inUse)
 			.Where(c => c.transform.position.z >= from - 1f && c.transform.position.z <= from + AheadDistance)
 			.OrderBy(c => c.transform.position.z))
 		{
 			Vector3 p = c.transform.position;
-			Console.WriteLine($"  {describe(c)} x={F(p.x)}{(withY ? " y=" + F(p.y) : "")} z={F(p.z)}");
+			Console.WriteLine($"  {describe(c)} x={F(p.x)}{(withY ? " y=" + F(p.y) : "")} z={F(p.z)}{tail?.Invoke(c)}");
 		}
 	}
 

@@ -280,9 +280,9 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
                     yield return new WaitForFixedUpdate();
                 }
                 AudioClip clip = (rr.asset as AudioClip);
-                // Add throws if GetSFXClip cached this SFX before the preload reached it, for
-                // example when it was played during the preload.
-                loadedSfx.Add(preloadSFXs[i], clip);
+                // Set, not added: GetSFXClip may have cached this SFX already, when it was played
+                // during the preload.
+                loadedSfx[preloadSFXs[i]] = clip;
             }
 
             isSFXsPreloaded = true;
