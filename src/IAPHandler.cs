@@ -161,7 +161,7 @@ public class IAPHandler : SingletonMonoBehaviour<IAPHandler>, IStoreListener
     }
 
     /// <summary>
-    /// A purchase nobody here asked for (for example one left from an earlier session) is only
+    /// A purchase nobody here asked for (for example one left unfinished from an earlier start) is only
     /// completed.
     /// </summary>
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
