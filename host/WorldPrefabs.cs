@@ -29,13 +29,8 @@ public static class WorldPrefabs
 	static readonly string[] ForestObstacles = { "Rock", "Stump", "FallenTree", "Branch", "Vines", "Log", "Roots" };
 	static readonly string[] VillageObstacles = { "Crate", "Barrel", "Cart", "Sign", "Banner", "Fence", "Hay" };
 
-	public static BlueprintData Forest, Village;
-
 	public static void Register()
 	{
-		Forest = Blueprint(BlueprintTheme.Forest, ForestObstacles);
-		Village = Blueprint(BlueprintTheme.Village, VillageObstacles);
-
 		Item("Coin", LaneItemType.Coin, "Coin", true);
 		Item("Mana", LaneItemType.Mana, "ManaOrb", false);
 		Item("Shield", LaneItemType.Shield, "Untagged", false);
@@ -60,11 +55,11 @@ public static class WorldPrefabs
 		Hero("hugo", typeof(HugoDisplay), null);
 		Hero("mura", typeof(MuraDisplay), typeof(MuraSkill));
 
-		GameplayPrefab();
+		GameplayPrefab(Blueprint(BlueprintTheme.Forest, ForestObstacles), Blueprint(BlueprintTheme.Village, VillageObstacles));
 	}
 
 	#region Gameplay
-	static void GameplayPrefab()
+	static void GameplayPrefab(BlueprintData forest, BlueprintData village)
 	{
 		var hurtFx = Fx("Prefabs/FX/MuraHurtFX");
 		var hitFx = Fx("Prefabs/FX/ObstacleHitFX");
@@ -94,8 +89,8 @@ public static class WorldPrefabs
 			// Its holders are filled in as empty children.
 			Build.Add<WorldObjectPool>(Build.Obj("WorldObjectPool", t), p =>
 			{
-				p.forestBlueprint = Forest;
-				p.villageBlueprint = Village;
+				p.forestBlueprint = forest;
+				p.villageBlueprint = village;
 			});
 		});
 	}
