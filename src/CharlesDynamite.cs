@@ -114,9 +114,9 @@ public class CharlesDynamite : MonoBehaviour {
             target = null;
         }
         GameObject expl = SingletonMonoBehaviour<WorldObjectPool>.Instance.GetExplosion();
-        expl.transform.position = targetPos;
         if(expl != null)
         {
+            expl.transform.position = targetPos;
             StartCoroutine(HideExplosion(expl));
         }
         // Parked behind the play area at z -20 until reused from the pool.

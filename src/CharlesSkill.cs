@@ -85,10 +85,9 @@ public class CharlesSkill : MonoBehaviour, IHeroSkillCtrl {
                 {
                     Vector3 playerPos = SingletonMonoBehaviour<Gameplay>.Instance.GetCatPosition();
                     Vector3 obstaclePos = obstaclesInUse[i].transform.position;
-                    // This is a signed z gap, so obstacles already behind the player also pass the
-                    // distance test.
+                    // A signed z gap: obstacles already behind the player are left alone.
                     float obDist = obstaclePos.z - playerPos.z;
-                    if (obDist < minDistanceToDestroy )
+                    if (obDist > 0 && obDist < minDistanceToDestroy )
                     {
                         idxToDestroy = i;
                         // At most one dynamite is thrown per 0.1 s tick.

@@ -11,9 +11,9 @@ public class ContentFitter : MonoBehaviour
     private const float defaultHeight = 960;
     private void Awake()
     {
-        // Width over height, so a 1080 x 1920 portrait screen gives 0.5625, below 1.6, and matches
-        // height fully.
-        float ratio = (float)Screen.width / Screen.height;
+        // Height over width, so a 1080 x 1920 portrait screen gives 1.78, above 1.6, and matches
+        // width fully.
+        float ratio = (float)Screen.height / Screen.width;
         
         if(ratio < defaultRatio)
         {

@@ -102,7 +102,7 @@ public class EnemyKnight : EnemyRoutine {
         // The charge runs 20× faster than the patrol; zPosition mirrors the move and stops after
         // travelling from +4 to -4.
         transform.position += Vector3.back * speedMove * Time.deltaTime * 20f;
-        zPosition -= Time.deltaTime * 20f;
+        zPosition -= speedMove * Time.deltaTime * 20f;
         if (zPosition <= -4f) {
             movingForward = false;
             ready = false;

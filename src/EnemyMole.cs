@@ -20,7 +20,7 @@ public class EnemyMole : EnemyRoutine {
             mesh.material.SetFloat("_Outline", 0f);
         }
         animParent.Play(CLIP_IDLE);
-        animBody.playbackTime = 0f;
+        animBody.Rebind();
         StartCoroutine(Ambush());
     }
     public override void StopRoutine() {

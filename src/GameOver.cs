@@ -32,7 +32,7 @@ public class GameOver : PopupBase
 
     /// <summary>
     /// The popup hides and loading shows before the ad starts; the callback always clears loading,
-    /// then revives on success or shows a message on failure.
+    /// then revives on success, or shows the popup again with a message on failure.
     /// </summary>
     public void ClickWatchAds()
     {
@@ -52,6 +52,7 @@ public class GameOver : PopupBase
             }               
             else
             {
+                Show(scoreText.text, coinText.text);
                 SingletonMonoBehaviour<UIManager>.Instance.CreateMessagePopup("Failed to revive");
             }               
         });

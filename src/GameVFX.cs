@@ -126,8 +126,13 @@ public class GameVFX : MonoBehaviour
     public void FallingCliff()
     {
         // Stops pending coroutines first, so a jump or slide routine cannot turn run particles
-        // back on; the water-drop routine starts afterwards so it is not stopped too.
+        // back on, then switches off the effects those routines left on; the water-drop routine
+        // starts afterwards so it is not stopped too.
         StopAllCoroutines();
+        jumpFX.SetActive(false);
+        leftFX.SetActive(false);
+        rightFX.SetActive(false);
+        slideFX.SetActive(false);
         shieldFX.SetActive(false);
         blobFX.SetActive(false);
 

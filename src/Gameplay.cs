@@ -104,6 +104,8 @@ public class Gameplay : SingletonMonoBehaviour<Gameplay>, GameplayListener
 		ResetVariable();
 		STATE = STATE_NOTHING;
 		control.StopAllCoroutines();
+		movementSpeed = 10f;
+		fxCamStartDash.SetActive(false);
 		RemoveHero();
 		treadmill.ClearAllLanes();
 		gameObject.SetActive(false);
@@ -364,6 +366,7 @@ public class Gameplay : SingletonMonoBehaviour<Gameplay>, GameplayListener
 		score = 0;
 		coin = 0;
 		mana = 0;
+		isSkillActive = false;
 		magnetActive = false;
 		shieldActive = false;
 		totalDistance = 0;

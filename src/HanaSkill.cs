@@ -54,7 +54,8 @@ public class HanaSkill : MonoBehaviour, IHeroSkillCtrl {
 
     private void OnTriggerEnter(Collider other)
     {
-        // Any trigger while armed ends the skill, even if the tag leads to no substitution.
+        // Any trigger while armed reports the skill finished, which only refreshes the skill UI;
+        // the skill stays armed until an enemy hit substitutes and spends the mana.
         if (isActive && !cat.GetCurrentGameplay().IsShielded() && !cat.GodMode)
         {
             KawarimiEffect(other.tag);
@@ -113,7 +114,7 @@ public class HanaSkill : MonoBehaviour, IHeroSkillCtrl {
         cat.anim.Play("ClipRun");
         cat.GetFX().hanaSmokeFX.SetActive(true);
         cat.meshes.ShowAllMeshes(true);
-        cat.GetFX().blobFX.SetActive(false);
+        cat.GetFX().blobFX.SetActive(true);
         cat.SetInvulToEnemy(false);
     }
 

@@ -220,11 +220,12 @@ public class MainMenu : PanelBase
         SingletonMonoBehaviour<HeroSelection>.Instance.HideAllHeroes();
         if (!isHidingHero)
         {
-            StartCoroutine(StartHideHero());
+            hidingHero = StartCoroutine(StartHideHero());
         }
     }
 
     bool isHidingHero = false;
+    Coroutine hidingHero;
     private IEnumerator StartHideHero()
     {
         isHidingHero = true;
@@ -235,6 +236,12 @@ public class MainMenu : PanelBase
 
     public void ShowHeroRawImage()
     {
+        // A hide still pending would turn the image off again.
+        if (isHidingHero)
+        {
+            StopCoroutine(hidingHero);
+            isHidingHero = false;
+        }
         ShowCurrentlySelectedHero();
         heroRawImage.gameObject.SetActive(true);
 

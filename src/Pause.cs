@@ -24,7 +24,7 @@ public class Pause : PopupBase
 		RestartGameplay();
 	}
 
-	private void onEnable()
+	private void OnEnable()
 	{
 		clickAndroidBack += ContinueGameplay;
 	}

@@ -17,7 +17,7 @@ public class PopupBase : MonoBehaviour {
         gameObject.SetActive(true);
     }
 
-    public void Hide() {
+    public virtual void Hide() {
         gameObject.SetActive(false);
 
         // Listeners hear about every hide, including the one at the end of the close animation.

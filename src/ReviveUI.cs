@@ -18,14 +18,14 @@ public class ReviveUI : PopupBase
     int count;
     Coroutine countdown;
 
-    public void Show()
+    public override void Show()
     {
         base.Show();
         UpdateReviveRequired();
         countdown = StartCoroutine(Countdown());
     }
 
-    public void Hide()
+    public override void Hide()
     {
         // Stops the countdown so it cannot show game over after a revive.
         StopCoroutine(countdown);

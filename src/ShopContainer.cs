@@ -80,8 +80,7 @@ public class ShopContainer : PopupBase {
                     shopPackBtn.interactable = true;
                     shopPackTxt.color = new Color(shopPackTxt.color.r, shopPackTxt.color.g, shopPackTxt.color.b, 0.5f);
                     dimmerGradation.SetActive(true);
-                    // The ads hint is only ever turned on here, never off on tab change, so it
-                    // stays up after leaving a coin or pack tab unless ads were disabled.
+                    // The ads hint shows on the coin and pack tabs unless ads were disabled.
                     if (!PRIRONOR.ThirdParty.ThirdParty.Instance.IsAdsDisabled) {
                         adsText.SetActive(true);
                     }
@@ -96,8 +95,9 @@ public class ShopContainer : PopupBase {
                     shopItemTxt.color = new Color(shopItemTxt.color.r, shopItemTxt.color.g, shopItemTxt.color.b, 1f);
                     shopPackBtn.interactable = true;
                     shopPackTxt.color = new Color(shopPackTxt.color.r, shopPackTxt.color.g, shopPackTxt.color.b, 0.5f);
-                    // The boost tab is the only one without the gradient dimmer.
+                    // The boost tab is the only one without the gradient dimmer and the ads hint.
                     dimmerGradation.SetActive(false);
+                    adsText.SetActive(false);
                     break;
                 case ShopState.Pack:
                     shopBoostItem.gameObject.SetActive(false);
@@ -135,11 +135,10 @@ public class ShopContainer : PopupBase {
         if (shopState != ShopState.None) {
             SetState(shopState);
         }
-        // On a first open the popup is shown and forced to Coin, overriding any state requested
-        // above.
+        // Opening the popup shows the requested tab, or Coin when none is requested.
         if (!gameObject.activeInHierarchy) {
             Show();
-            SetState(ShopState.Coin);
+            SetState(shopState != ShopState.None ? shopState : ShopState.Coin);
         }
         // Store init runs on every Show, so coin prices refresh each time the shop opens.
         shopCoin.StartInit();

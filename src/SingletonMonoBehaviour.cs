@@ -51,10 +51,9 @@ public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Any destroyed instance sets the quitting flag for all singletons, and Instance returns null
-	/// from then on.
+	/// Quitting sets the flag for all singletons, and Instance returns null from then on.
 	/// </summary>
-	public void OnDestroy()
+	public void OnApplicationQuit()
 	{
 		applicationIsQuitting = true;
 	}

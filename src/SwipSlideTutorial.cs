@@ -61,7 +61,7 @@ public class SwipSlideTutorial : MonoBehaviour
 
     private Vector2 GetInputPosition()
     {
-        return Input.GetTouch(0).position;
+        return Input.mousePosition;
     }
 
     private bool InputHeld()

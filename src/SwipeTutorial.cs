@@ -70,7 +70,7 @@ public class SwipeTutorial : MonoBehaviour
 
 	private Vector2 GetInputPosition()
     {
-		return Input.GetTouch(0).position;
+		return Input.mousePosition;
     }
 
 	private bool InputHeld()

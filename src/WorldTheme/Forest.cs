@@ -121,7 +121,7 @@ namespace WorldTheme
                 }
                 // A roll of 0 starts a wall stretch with SpecialTag2; both cases give 5 walled
                 // lanes.
-                if (wall == 0)
+                else if (wall == 0)
                 {
                     walled = 2;
                     wallStreak = 5;

@@ -46,6 +46,19 @@ public class InProcessTests
 		Assert.DoesNotContain("[Ads] banner shown", output);
 	}
 
+	[Fact]
+	public void TheCanvasOfATallerScreenThanItsLayoutMatchesTheWidth()
+	{
+		Assert.Contains("match 0\n", Run(CanvasMatch, HostRun.NewSave()));
+	}
+
+	/// Starts the game on the 1080 x 1920 screen and prints its canvas scaler's width-or-height match.
+	static void CanvasMatch(string save)
+	{
+		Play("wait 3\n", save);
+		Console.WriteLine("match " + UnityEngine.Object.FindObjectOfType<UnityEngine.UI.CanvasScaler>().matchWidthOrHeight);
+	}
+
 	/// With the store approving (the test's own call), buys a coin product and then a pack.
 	static void ApprovedPurchases(string save)
 	{

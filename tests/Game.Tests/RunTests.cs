@@ -8,7 +8,7 @@ public class RunTests
 	const string Use = "tap GameplayUI.OnBoostItemClicked", Unused = "tapped GameplayUI.OnBoostItemClicked\n";
 
 	/// Buys boost packs (0 magnet, 1 shield, 2 revive, 3 start dash, 4 double coin), back to prepare play.
-	internal static string Shop(params int[] items) => Go + "tap PreparePlay.ClickShop\ntap ShopContainer.shopItemBtn\n"
+	internal static string Shop(params int[] items) => Go + "tap PreparePlay.ClickShop\n"
 		+ string.Concat(items.Select(i => $"tap ShopBoostListItem[{i}].OnPointerClick\ntap ConfirmPopup.OnOkClicked\n"))
 		+ "tap ShopContainer.ClickClose\nwait 1\n";
 
@@ -46,7 +46,7 @@ public class RunTests
 		string save = HostRun.NewSave(), use = "wait 2\n" + Use + "\n" + Use + "\nwait 6\nscreen";
 		string magnet = Play(Watch + Shop(0) + "tap PrepareBoostItemUI[1].toggle\n", "wait 2\nscreen\n" + use, save);
 		string[] taps = After(magnet, Use);
-		Assert.Contains("[GameplayUI]\n  34\n  0\n  3\n", HostRun.Screens(magnet)[0]);
+		Assert.Contains("[GameplayUI]\n  36\n  0\n  3\n", HostRun.Screens(magnet)[0]);
 		Assert.Contains("use_boost_item {item_id=CoinMagnet}", taps[0]);
 		Assert.Equal(Unused, taps[1]);
 		// The coins at 50 and 51 come in before the knight hits at 49.
@@ -100,6 +100,22 @@ public class RunTests
 		Assert.Contains("[HighscoreContainer]\n  822\n", screens[3]);
 		Assert.Equal("no run\n", worlds[2]);
 		Assert.Contains("\"score\":822,", HostRun.Saved(save));
+	}
+
+	[Fact]
+	public void LeavingARunDuringTheSkillOrTheStartDashCarriesNeitherIntoTheNext()
+	{
+		const string Leave = "tap GameplayUI.ClickPause\ntap Pause.ClickMainMenu\nwait 1\n" + Go + "seed 0\ntap PreparePlay.ClickPlay\n";
+		// The next run's track: orbs at 49 (mid), 69 (left) and 79 (mid) past a tanker.
+		string skill = Play(Go, SkillTests.ThirdOrb + SkillTests.Tap + "wait 0.3\n" + Leave
+			+ "wait 5.2\nswipe right\nwait 1\nswipe left\nswipe left\nwait 1\nswipe right\nwait 0.9\nscreen\n" + SkillTests.Tap);
+		Assert.Equal(3, int.Parse(HostRun.Screens(skill)[0].Split('\n')[3].Trim()));
+		Assert.All(After(skill, SkillTests.Tap.Trim()), tap => Assert.Contains("use_hero_skill {item_id=oliver}", tap));
+
+		// Three dashes, each left while it runs; the fourth run has none.
+		string dash = Play(Watch + Shop(3), string.Concat(Enumerable.Repeat("wait 2\n" + Leave, 3)) + "wait 2\nworld");
+		Assert.Equal(3, dash.Split("achievement UseDash").Length - 1);
+		Assert.Contains("state=run speed=10", After(dash, "world")[0]);
 	}
 
 	[Fact]

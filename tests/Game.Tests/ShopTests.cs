@@ -20,7 +20,9 @@ public class ShopTests
 		string[] screens = HostRun.Screens(output);
 		Assert.Contains(NoBoosts, screens[0]);
 		Assert.Contains("not found: PrepareBoostItemUI.toggle", output);
-		Assert.Contains(CoinTab, screens[1]);
+		// Prepare play's shop opens on the boost tab, which has no ads hint.
+		Assert.Contains("[ShopContainer]\n  Coin Magnet x3\n", screens[1]);
+		Assert.DoesNotContain("Any purchase removes the ads", screens[1]);
 		Assert.DoesNotContain("[PreparePlay]", screens[2]);
 		Assert.Contains("\"selected_boost_item\":1,", HostRun.Saved(save));
 	}
@@ -45,7 +47,7 @@ public class ShopTests
 	public void BoostPackIsBoughtWithCoinsUntilTheyRunShort()
 	{
 		string save = HostRun.NewSave();
-		string buyShield = "tap ShopContainer.shopItemBtn\ntap ShopBoostListItem[1].OnPointerClick\n";
+		string buyShield = "tap ShopBoostListItem[1].OnPointerClick\n";
 		string output = HostRun.Play(HostRun.ToMenu + "tap MainMenu.ClickWatch\ntap MessagePopup.OnOkClicked\ntap MainMenu.ClickPlay\n"
 			+ "tap PreparePlay.ClickShop\n" + buyShield + "screen\ntap ConfirmPopup.OnCancelClicked\nscreen\n"
 			+ "tap ShopBoostListItem[1].OnPointerClick\ntap ConfirmPopup.OnOkClicked\ntap ShopContainer.ClickClose\nwait 1\nscreen\n"

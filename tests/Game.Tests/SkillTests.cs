@@ -14,10 +14,10 @@ public class SkillTests
 	// column of coins; a knight at 54 (slid under), a block in the mid lane at 80, a bar in the left lane
 	// at 90, a gap across the lanes at 120 and a mole in the mid lane at 150. The world's z restarts
 	// from 0 every 60.
-	const string ThirdOrb = "wait 6.2\nswipe down\nwait 0.9\nswipe left\nwait 0.8\nswipe right\nwait 1\n";
+	internal const string ThirdOrb = "wait 6.2\nswipe down\nwait 0.9\nswipe left\nwait 0.8\nswipe right\nwait 1\n";
 	const string FourthOrb = ThirdOrb + "swipe left\nwait 0.5\n";
 	const string FifthOrb = FourthOrb + "wait 0.5\nswipe down\nwait 1.5\n";
-	const string Tap = "tap GameplayUI.OnSkillClicked\n";
+	internal const string Tap = "tap GameplayUI.OnSkillClicked\n";
 
 	/// Unlocks and equips the hero at that place in the menu, then plays a seed 0 run with the route.
 	static string Play(int hero, string route)
