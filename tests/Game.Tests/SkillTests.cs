@@ -19,15 +19,15 @@ public class SkillTests
 	const string FifthOrb = FourthOrb + "wait 0.5\nswipe down\nwait 1.5\n";
 	internal const string Tap = "tap GameplayUI.OnSkillClicked\n";
 
-	/// Unlocks and equips the hero at that place in the menu, then plays a seed 0 run with the route.
-	static string Play(int hero, string route)
+	/// Unlocks and equips the hero at that place in the menu, then plays a run of the seed's track with the route.
+	static string Play(int hero, string route, int seed = 0)
 	{
 		string menu = "wait 3\ntap Intro.ClickPlay\ntap ComicStrip.OnCloseButtonPressed\ntap TutorialPrefab.SkipTutorial\nwait 1\n";
 		if (hero > 0)
 			menu += string.Concat(Enumerable.Repeat("tap MainMenu.ClickWatch\ntap MessagePopup.OnOkClicked\n", 2))
 				+ string.Concat(Enumerable.Repeat("tap MainMenu.OnSelectHeroRightClicked\n", hero))
 				+ "tap MainMenu.ClickEquipOrUnlock\ntap ConfirmPopup.OnOkClicked\ntap MainMenu.ClickEquipOrUnlock\n";
-		return HostRun.Play(menu + "tap MainMenu.ClickPlay\nseed 0\ntap PreparePlay.ClickPlay\n" + route);
+		return HostRun.Play(menu + "tap MainMenu.ClickPlay\nseed " + seed + "\ntap PreparePlay.ClickPlay\n" + route);
 	}
 
 	/// What each run of the command printed.
@@ -89,6 +89,18 @@ public class SkillTests
 		Used(output, "noir", 1);
 		Assert.Equal(new[] { 9f, 8f, 10f }, worlds.Select(w => Hero(w, "speed")));
 		Assert.Contains("state=run", worlds[2]);
+	}
+
+	[Fact]
+	public void NoirsSlowedKnightChargesAtATenthOfItsSpeedAcrossTheWorldsReset()
+	{
+		// Seed 141: orbs in the mid lane past a tanker at 80; the knight at 124 charges as the world's z
+		// restarts at 120.
+		string output = Play(2, "wait 8.9\nswipe right\nwait 1.3\nswipe left\nwait 0.5\n" + Tap + "wait 1.4\nswipe right\nwait 1.55\n"
+			+ "world\nwait 0.1\nworld\nwait 0.1\nworld\nwait 0.1\nworld\n", 141);
+		Used(output, "noir", 1);
+		Assert.Equal(new[] { 3.76f, 3.56f, 3.36f, 3.16f }, After(output, "world")
+			.Select(w => float.Parse(Regex.Match(w, "enemy KNIGHT x=1.45 z=([-\\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture)));
 	}
 
 	[Fact]
