@@ -109,7 +109,7 @@ public class RunTests
 		// The next run's track: orbs at 49 (mid), 69 (left) and 79 (mid) past a tanker.
 		string skill = Play(Go, SkillTests.ThirdOrb + SkillTests.Tap + "wait 0.3\n" + Leave
 			+ "wait 5.2\nswipe right\nwait 1\nswipe left\nswipe left\nwait 1\nswipe right\nwait 0.9\nscreen\n" + SkillTests.Tap);
-		Assert.Equal(3, int.Parse(HostRun.Screens(skill)[0].Split('\n')[3].Trim()));
+		Assert.Equal(3, SkillTests.Hud(HostRun.Screens(skill)[0], 2));
 		Assert.All(After(skill, SkillTests.Tap.Trim()), tap => Assert.Contains("use_hero_skill {item_id=oliver}", tap));
 
 		// Three dashes, each left while it runs; the fourth run has none.

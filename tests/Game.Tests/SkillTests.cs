@@ -43,7 +43,7 @@ public class SkillTests
 	}
 
 	/// A number on the run's HUD printed by screen: line 0 the coins, 2 the mana.
-	static int Hud(string screen, int line)
+	internal static int Hud(string screen, int line)
 	{
 		return int.Parse(screen.Split('\n')[line + 1].Trim());
 	}
@@ -100,7 +100,7 @@ public class SkillTests
 			+ "world\nwait 0.1\nworld\nwait 0.1\nworld\nwait 0.1\nworld\n", 141);
 		Used(output, "noir", 1);
 		Assert.Equal(new[] { 3.76f, 3.56f, 3.36f, 3.16f }, After(output, "world")
-			.Select(w => float.Parse(Regex.Match(w, "enemy KNIGHT x=1.45 z=([-\\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture)));
+			.Select(w => Hero(Regex.Match(w, "enemy KNIGHT x=1.45 .*").Value, "z")));
 	}
 
 	[Fact]
