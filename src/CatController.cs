@@ -153,7 +153,7 @@ public class CatController : MonoBehaviour {
         mousePos = Vector2.zero;
         movementPos = Vector2.zero;
     }
-    public void SetHeldownFalse() {
+    public void SetHeldDownFalse() {
         heldDown = false;
     }
 
@@ -285,7 +285,7 @@ public class CatController : MonoBehaviour {
     public void MultiplyMovementSpeed(float multiplier) {
         movementSpeed *= multiplier;
     }
-    public void DiviveMovementSpeed(float divider) {
+    public void DivideMovementSpeed(float divider) {
         movementSpeed /= divider;
     }
     public void SetVerticalVelocity(float yVelocity) {

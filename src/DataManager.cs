@@ -48,9 +48,9 @@ public sealed class DataManager : SingletonMonoBehaviour<DataManager>
         OnFinish?.Invoke();
     }
 
-    IEnumerator LoadTextAsset(string folderPath, string testAssetName)
+    IEnumerator LoadTextAsset(string folderPath, string textAssetName)
     {
-        rr = Resources.LoadAsync(folderPath + "/" + testAssetName);
+        rr = Resources.LoadAsync(folderPath + "/" + textAssetName);
         yield return rr;
     }
 
@@ -68,9 +68,9 @@ public sealed class DataManager : SingletonMonoBehaviour<DataManager>
         return this.heroData[heroId];
     }
 
-    public int GetHeroUnlockPrice(string heroeId)
+    public int GetHeroUnlockPrice(string heroId)
     {
-        return this.heroData[heroeId].unlock_price;
+        return this.heroData[heroId].unlock_price;
     }
 }
 

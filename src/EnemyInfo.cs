@@ -28,7 +28,7 @@ public abstract class EnemyRoutine : MonoBehaviour {
         // a negative value and is always in range.
         return transform.position.z - playerPos.z < distance;
     }
-    public virtual void SetAnimaionSpeed(float speed) {}
+    public virtual void SetAnimationSpeed(float speed) {}
 }
 /// <summary>
 ///     Enemy base information, include enemy id
@@ -98,6 +98,6 @@ public class EnemyInfo : MonoBehaviour {
         if (anim != null) {
             anim.speed = speed;
         }
-        routine.SetAnimaionSpeed(speed);
+        routine.SetAnimationSpeed(speed);
     }
 }

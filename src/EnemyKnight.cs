@@ -113,7 +113,7 @@ public class EnemyKnight : EnemyRoutine {
         // Counts as on the lane within ±0.05 units of the player's lane target.
         return blockLane - transform.position.x < 0.05f && blockLane - transform.position.x > -0.05f;
     }
-    public override void SetAnimaionSpeed(float speed) {
+    public override void SetAnimationSpeed(float speed) {
         speedMove = speed;
     }
 }

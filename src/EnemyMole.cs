@@ -39,7 +39,7 @@ public class EnemyMole : EnemyRoutine {
         }
     }
 
-    public override void SetAnimaionSpeed(float speed) {
+    public override void SetAnimationSpeed(float speed) {
         animParent.speed = speed;
         animBody.speed = speed;
     }

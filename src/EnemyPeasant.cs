@@ -61,7 +61,7 @@ public class EnemyPeasant : EnemyRoutine {
     public override void StopRoutine() {
         StopAllCoroutines();
     }
-    public override void SetAnimaionSpeed(float speed) {
+    public override void SetAnimationSpeed(float speed) {
         speedMove = speed;
     }
 }

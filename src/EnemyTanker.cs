@@ -171,7 +171,7 @@ public class EnemyTanker : EnemyRoutine
     /// <summary>
     /// Patrol and approach speed both scale with this value.
     /// </summary>
-    public override void SetAnimaionSpeed(float speed)
+    public override void SetAnimationSpeed(float speed)
     {
         speedMove = speed;
     }

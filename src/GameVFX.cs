@@ -253,7 +253,7 @@ public class GameVFX : MonoBehaviour
         shieldEndFX.gameObject.SetActive(true);
         // Turns the effect off again after one second; repeated calls each queue their own
         // disable.
-        StartCoroutine(AutoDissable(shieldEndFX, 1f));
+        StartCoroutine(AutoDisable(shieldEndFX, 1f));
     }
 
     public void MuraSlashActivate(bool activate)
@@ -269,7 +269,7 @@ public class GameVFX : MonoBehaviour
         EmitAllParticle(muraSlicePS);
     }
 
-    private IEnumerator AutoDissable(GameObject obj, float delay)
+    private IEnumerator AutoDisable(GameObject obj, float delay)
     {
         yield return new WaitForSeconds(delay);
         obj.SetActive(false);

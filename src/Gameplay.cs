@@ -253,7 +253,7 @@ public class Gameplay : SingletonMonoBehaviour<Gameplay>, GameplayListener
 		UIManager.Instance.PopUpDimmer.SetActive(false);
 		control.isPlayerInputDisabled = false;
 		control.ResetInput();
-		control.SetHeldownFalse();
+		control.SetHeldDownFalse();
 		STATE = STATE_RUNNING;
 	}
 
@@ -445,7 +445,7 @@ public class Gameplay : SingletonMonoBehaviour<Gameplay>, GameplayListener
 			mana = 0;
 			gUI.UpdateSkillReady(mana, requiredMana, isSkillActive);
 			control.UnsetSkillReady();
-			TutorialManager.Instance.ShowUsetBoostItem();
+			TutorialManager.Instance.ShowUseBoostItem();
 
 			// Mana was just set to 0, so this branch runs only when requiredMana is 0.
 			if (mana == requiredMana)

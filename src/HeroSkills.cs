@@ -155,7 +155,7 @@ public class HeroSkills
 
         cat.GodMode = false;
         cat.isPlayerInputDisabled = false;
-        cat.DiviveMovementSpeed(skillData.speed_multiplier);
+        cat.DivideMovementSpeed(skillData.speed_multiplier);
     }
 
     static bool HugoSkill(CatController cat)

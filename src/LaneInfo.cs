@@ -448,10 +448,10 @@ public class LaneInfo : MonoBehaviour
         return false;
     }
     #endregion
-    public void ActivateManget()
+    public void ActivateMagnet()
     {
         laneItems.ForEach(item => {
-            item.ActivateManget();
+            item.ActivateMagnet();
         });
     }
 

@@ -39,7 +39,7 @@ public class LaneItem : MonoBehaviour
         // Items spawned while a magnet is running are pulled in right away.
         if(activate && IsMagnetActive())
         {
-            ActivateManget();
+            ActivateMagnet();
         }
 
         if(!activate)
@@ -109,7 +109,7 @@ public class LaneItem : MonoBehaviour
     }
 
     #region Magnet
-    public void ActivateManget()
+    public void ActivateMagnet()
     {
         if (magnetable && !released)
         {

@@ -71,9 +71,9 @@ public class MainMenu : PanelBase
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySFX(SFX.button_next);
         SingletonMonoBehaviour<UIManager>.Instance.LoadingUI.gameObject.SetActive(true);
         watchAd.SetActive(false);
-        MT.ThirdParty.ThirdParty.Instance.ShowRewardedAds(delegate (bool isSucces)
+        MT.ThirdParty.ThirdParty.Instance.ShowRewardedAds(delegate (bool isSuccess)
         {
-            if (isSucces)
+            if (isSuccess)
             {
                 SingletonMonoBehaviour<UIManager>.Instance.CreateMessagePopup("You got " + 500 + " Coins");
                 UserDataManager.Instance.AddCoin(500);

@@ -9,7 +9,7 @@ public class PopupBase : MonoBehaviour {
     private Animator anim;
 
     public virtual void Show() {
-        // The Animator is only looked up in Show, so PlayCloseAnimaton before a first Show would
+        // The Animator is only looked up in Show, so PlayCloseAnimation before a first Show would
         // use a null anim.
         if (anim == null) {
             anim = gameObject.GetComponent<Animator>();
@@ -26,7 +26,7 @@ public class PopupBase : MonoBehaviour {
         }
     }
 
-    public void PlayCloseAnimaton() {
+    public void PlayCloseAnimation() {
         // The flag stops repeated close taps from restarting the animation and queuing more hides.
         if (isClosing == false) {
             AudioManager.Instance.PlaySFX(SFX.button_back);

@@ -12,7 +12,7 @@ public class PreparePlay : PopupBase
     public void ClickBack()
     {
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySFX(SFX.button_back);
-        PlayCloseAnimaton();
+        PlayCloseAnimation();
     }
 
     public void ClickShop()

@@ -22,7 +22,7 @@ public class RateUs : PopupBase
     public void ClickCloseBtn()
     {
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySFX(SFX.button_back);
-        PlayCloseAnimaton();
+        PlayCloseAnimation();
     }
 
     public void ClickOk()

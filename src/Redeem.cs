@@ -81,7 +81,7 @@ public class Redeem : PopupBase
         redeemCode.text = string.Empty;
         StartCoroutine(ChangeText("INPUT YOUR VOUCHER CODE", redeemLabel));
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySFX(SFX.button_back);
-        PlayCloseAnimaton();
+        PlayCloseAnimation();
 
         blinkPS.SetActive(false);
     }

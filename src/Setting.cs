@@ -20,7 +20,7 @@ public class Setting : PopupBase
     public void ClickCloseBtn()
     {
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySFX(SFX.button_back);
-        PlayCloseAnimaton();
+        PlayCloseAnimation();
     }
 
     public void OnBGMChanged(bool isBGMEnabled)

@@ -16,7 +16,7 @@ public class ShopCharacter : PopupBase, IOnShopCharaClick {
 
     public void ClickBack() {
         AudioManager.Instance.PlaySFX(SFX.button_back);
-        PlayCloseAnimaton();
+        PlayCloseAnimation();
     }
 
     IEnumerator GenerateList() {

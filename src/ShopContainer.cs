@@ -52,7 +52,7 @@ public class ShopContainer : PopupBase {
 
     public void ClickClose() {
         AudioManager.Instance.PlaySFX(SFX.button_back);
-        PlayCloseAnimaton();
+        PlayCloseAnimation();
         // Leaving from the boost tab refreshes the prepare-play list, because boost stock may have
         // changed.
         if (viewState == ShopState.BoostItem) {

@@ -25,7 +25,7 @@ public class SwipeTutorial : MonoBehaviour
     /// px is consumed as a swipe yet does nothing.
     /// </summary>
     float inputMinimalDistance = 80;
-    float minSwip = 88;
+    float minSwipe = 88;
 	void Update ()
 	{
 		 SwipeControl();
@@ -102,7 +102,7 @@ public class SwipeTutorial : MonoBehaviour
     {
 		if (Mathf.Abs(movementPos.x) > inputMinimalDistance)
 		{
-			if (movementPos.x > minSwip)
+			if (movementPos.x > minSwipe)
 			{
                 if (right)
                 {
@@ -110,7 +110,7 @@ public class SwipeTutorial : MonoBehaviour
                 }
 				
 			}
-			else if (movementPos.x < -minSwip)
+			else if (movementPos.x < -minSwipe)
 			{
                 if (left)
                 {
@@ -128,14 +128,14 @@ public class SwipeTutorial : MonoBehaviour
 	{
 		if (Mathf.Abs(movementPos.y) > inputMinimalDistance)
 		{
-			if (movementPos.y > minSwip)
+			if (movementPos.y > minSwipe)
 			{
                 if (jump)
                 {
                     Jump();
                 }
 			}
-            else if (movementPos.y < -minSwip)
+            else if (movementPos.y < -minSwipe)
 			{
                 if (slide)
                 {

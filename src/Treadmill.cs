@@ -35,7 +35,7 @@ public class Treadmill : MonoBehaviour
 		// lanes, positions run -10, 0, 10, 20, 30, 40.
 		worldPosition = -1;
 		blueprintGenerator.ResetWorld();
-		SetInitialworld();
+		SetInitialWorld();
 	}
 
 	public void SetNewTheme(BlueprintData bd)
@@ -48,7 +48,7 @@ public class Treadmill : MonoBehaviour
 	/// Starting lanes are placed without obstacles or items. `GetStartingLane` must return at least
 	/// `visibleLanes` entries, or indexing [0] throws.
 	/// </summary>
-	void SetInitialworld()
+	void SetInitialWorld()
 	{
 		laneBlueprint.AddRange(blueprintGenerator.GetStartingLane());
 
@@ -140,7 +140,7 @@ public class Treadmill : MonoBehaviour
 	public void ActivateMagnets()
 	{
 		activeLanes.ForEach(lane => {
-			lane.ActivateManget();
+			lane.ActivateMagnet();
 		});
 	}
 }

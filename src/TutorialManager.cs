@@ -40,7 +40,7 @@ public sealed class TutorialManager
         }
     }
 
-    public void ShowUsetBoostItem()
+    public void ShowUseBoostItem()
     {
         if (!UserDataManager.Instance.IsTutorialFinished)
         {

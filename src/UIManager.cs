@@ -45,7 +45,7 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
 
     public ComicStrip comic;
 
-	bool isInitated;
+	bool isInitialized;
 
 	public GameplayUI GamePlayUI{
 		get{
@@ -192,7 +192,7 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
 		loading.transform.SetAsLastSibling();
 
 		// OnDisable relies on this flag to skip unsubscribing from popups that were never loaded.
-		isInitated = true;
+		isInitialized = true;
         onInitialized.Invoke();
 	}
 
@@ -336,7 +336,7 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
 		EventSystem.current.SetSelectedGameObject(null);
 	}
 
-	void DissableMainMenuHeroSelection(){
+	void DisableMainMenuHeroSelection(){
 		if(mainMenu.isActiveAndEnabled) mainMenu.HideHeroRawImage();
 	}
 
@@ -452,7 +452,7 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
 	/// </summary>
 	private void OnDisable()
 	{
-		if (isInitated)
+		if (isInitialized)
 		{
 			shopContainer.clickAndroidBack -= RemoveLastShownPopup;
 			settingPopup.clickAndroidBack -= RemoveLastShownPopup;
