@@ -10,7 +10,7 @@ public class CameraMovement : MonoBehaviour
     public float animationDuration = 2.0F;
     public GameObject Cam;
     private Transform Look;
-    private Vector3 FindOffset;
+    private Vector3 Offset;
     private Vector3 MoveVector;
     public float transition;
     
@@ -19,7 +19,7 @@ public class CameraMovement : MonoBehaviour
         Look = Cam.transform; //Ini dapet transform camera.
         // The offset is measured once against the initial Cam. SetHero later changes the target
         // but keeps this offset.
-        FindOffset = transform.position - Look.position; //Vector offset => jarak offset di kamera.
+        Offset = transform.position - Look.position; //Vector offset => jarak offset di kamera.
     }
 
     public void Hiding()
@@ -50,7 +50,7 @@ public class CameraMovement : MonoBehaviour
     {
         if (Cam != null)
         {
-            MoveVector = Look.position + FindOffset; //Jadi dapet posisi kamera jarak hadap belakang ? 
+            MoveVector = Look.position + Offset; //Jadi dapet posisi kamera jarak hadap belakang ? 
             if (Cam.name == "SideCamera")
             {
             }

@@ -15,7 +15,7 @@ public class CharlesDynamite : MonoBehaviour {
     Vector3 relativePosition;
     float parabola;
     float deltaMultiplier;
-    float maxParabola;
+    float minParabola;
 
 	// Update is called once per frame
 	void Update () {
@@ -39,7 +39,7 @@ public class CharlesDynamite : MonoBehaviour {
         this.parabola = parabola;
         // The vertical term counts down from +parabola to -parabola, so the arc rises and then
         // falls.
-        maxParabola = -parabola;
+        minParabola = -parabola;
     }
 
     public void  SetTarget(Vector3 playerPos, ObstacleInfo obstacle)
@@ -53,7 +53,7 @@ public class CharlesDynamite : MonoBehaviour {
         // Arc height scales with distance. A target 10 units away gives a parabola of 5, counting
         // down to -5.
         parabola = Vector3.Distance(transform.position, targetPos) / 2;
-        maxParabola = -parabola;
+        minParabola = -parabola;
         thrown = true;
         if (obstacle.obsSize > 1)
         {
@@ -90,10 +90,10 @@ public class CharlesDynamite : MonoBehaviour {
         // Horizontal speed is 20 units per second toward the target.
         deltaMultiplier = Time.deltaTime * 20;
         moveDirection = (targetPos - transform.position).normalized * deltaMultiplier;
-        if(parabola > maxParabola)
+        if(parabola > minParabola)
         {
             // Vertical speed is proportional to the remaining parabola. Once parabola reaches
-            // maxParabola, no y override is applied.
+            // minParabola, no y override is applied.
             moveDirection.y = parabola * Time.deltaTime * 1.5f;
             parabola -= deltaMultiplier;
         }

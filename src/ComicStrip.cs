@@ -22,7 +22,7 @@ public class ComicStrip : MonoBehaviour
     private float inputMinimalDistance = 100;
     void Start()
     {
-        ControlObj(true);
+        SetPageDotsActive(true);
         ResetPage();
         CheckPage();
     }
@@ -113,7 +113,7 @@ public class ComicStrip : MonoBehaviour
             page--;
             anim.SetInteger("Page", page);
             closeButton.gameObject.SetActive(false);
-            ControlObj(true);
+            SetPageDotsActive(true);
         }
     }
 
@@ -127,16 +127,16 @@ public class ComicStrip : MonoBehaviour
             if (page == 2)
             {
                 closeButton.gameObject.SetActive(true);
-                ControlObj(false);
+                SetPageDotsActive(false);
             }
         }
     }
 
-    private void ControlObj(bool control)
+    private void SetPageDotsActive(bool active)
     {
-        PageNo1.gameObject.SetActive(control);
-        PageNo2.gameObject.SetActive(control);
-        PageNo3.gameObject.SetActive(control);
+        PageNo1.gameObject.SetActive(active);
+        PageNo2.gameObject.SetActive(active);
+        PageNo3.gameObject.SetActive(active);
     }
 
     void ResetPage()

@@ -107,8 +107,8 @@ public sealed class GameManager
     {
         // Revive is offered only when the player owns at least as many Revive boosts as the
         // current run requires.
-        var heroUsed = UserDataManager.Instance.GetBoostItemAmount(BoostType.Revive);
-		if(heroUsed >= GameplayManager.Instance.GetGameplay().GetReviveRequired())
+        var reviveOwned = UserDataManager.Instance.GetBoostItemAmount(BoostType.Revive);
+		if(reviveOwned >= GameplayManager.Instance.GetGameplay().GetReviveRequired())
 		{
             ShowReviveUI();
 		}

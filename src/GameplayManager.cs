@@ -22,26 +22,26 @@ public class GameplayManager
 
 	}
 
-	Gameplay gameplay1;
+	Gameplay gameplay;
     Action onGameOver;
     HeroData selectedHero;
 
     internal void StopGame()
 	{
-        gameplay1.StopGame();
+        gameplay.StopGame();
         UIManager.Instance.GamePlayUI.Reset();
 	}
 
 	public Gameplay GetGameplay()
 	{
-		return gameplay1;
+		return gameplay;
 	}
 
     public void Init(GameplayUI gameUI, Action onGameOver, HeroData selectedHero)
     {
         // Runs only once: later calls keep the first onGameOver and hero, so a different hero
         // needs RestartGame(hero).
-        if(gameplay1 == null)
+        if(gameplay == null)
         {
             this.onGameOver = onGameOver;
             this.selectedHero = selectedHero;
@@ -51,21 +51,21 @@ public class GameplayManager
 
     void OnGameLoaded(GameObject gObj)
     {
-        gameplay1 = gObj.GetComponent<Gameplay>();
+        gameplay = gObj.GetComponent<Gameplay>();
         // The loaded prefab is a template; the scene uses a clone placed at the origin.
-        gameplay1 = MonoBehaviour.Instantiate(gameplay1, Vector3.zero, Quaternion.identity);
+        gameplay = MonoBehaviour.Instantiate(gameplay, Vector3.zero, Quaternion.identity);
         // The listener is set before Init, so a game over raised during Init still reaches it.
-        gameplay1.SetGameOverListener(onGameOver);
-        gameplay1.Init(selectedHero);
+        gameplay.SetGameOverListener(onGameOver);
+        gameplay.Init(selectedHero);
     }
 
 	public void RestartGame(HeroData hero)
 	{
-		gameplay1.Restart(hero);	
+		gameplay.Restart(hero);	
 	}
 
 	public void RestartGame()
 	{
-		gameplay1.Restart();
+		gameplay.Restart();
 	}
 }

@@ -100,11 +100,11 @@ public class HeroSkills
         EnemyInfo[] enemiesInfo = WorldObjectPool.Instance.obstaclesHolder.GetComponentsInChildren<EnemyInfo>();
 
         // Enemy animations run at 10 percent speed until ResetSpeedEnemy.
-        float speedSlowMaks = 0.1f;
+        float slowedAnimationSpeed = 0.1f;
 
         foreach (EnemyInfo enemy in enemiesInfo)
         {
-            enemy.SetAnimationSpeed(speedSlowMaks);
+            enemy.SetAnimationSpeed(slowedAnimationSpeed);
         }
 
         cat.GetSkillControl().StartCastSequence();

@@ -179,20 +179,20 @@ public class LaneInfo : MonoBehaviour
     /// <returns></returns>
     ObstacleInfo GetObstacleForCliff()
     {
-        // Collider or slide at 50% each; j is the obstacle size, with size 2 only possible when
-        // the gap is at a side lane.
+        // Collider or slide at 50% each, with obstacle size 2 only possible when the gap is at a
+        // side lane.
         int i = UnityEngine.Random.Range(0, 2);
-        int j = 1;
+        int obsSize = 1;
         // A size 2 obstacle covers Left+Mid or Mid+Right, which with a cliff at Mid would leave no
         // open lane.
         if(lanePos != LanePosition.Mid)
         {
-            j = UnityEngine.Random.Range(1, 3);
+            obsSize = UnityEngine.Random.Range(1, 3);
         }
 
         if(i == 0)
         {
-            return WorldObjectPool.Instance.GetObstacle(ObstacleType.Collider, j, lTheme);
+            return WorldObjectPool.Instance.GetObstacle(ObstacleType.Collider, obsSize, lTheme);
         }
 
         return WorldObjectPool.Instance.GetObstacle(ObstacleType.Slide, 1, lTheme);

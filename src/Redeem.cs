@@ -72,7 +72,7 @@ public class Redeem : PopupBase
         else
         {
             loadingContainer.SetActive(true);
-            doVerifyReceipt(voucherToRedeem);
+            VerifyVoucher(voucherToRedeem);
         }
     }
 
@@ -92,7 +92,7 @@ public class Redeem : PopupBase
         blinkPS.SetActive(false);
     }
 
-    public void doVerifyReceipt(string voucherCode)
+    public void VerifyVoucher(string voucherCode)
     {
         PlatformJSON json = new PlatformJSON();
         json["c"] = voucherCode;

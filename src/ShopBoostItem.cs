@@ -29,7 +29,7 @@ public class ShopBoostItem : MonoBehaviour, IOnShopBoostClick {
     #endregion
 
     void Buy(BoostType type, BoostDataPack package) {
-        if (UserDataManager.Instance.WillBuyBoostItem(type, package.amount, package.price)) {
+        if (UserDataManager.Instance.TryBuyBoostItem(type, package.amount, package.price)) {
             AudioManager.Instance.PlaySFX(SFX.buy_item);
             UIManager.Instance.GetCoinContainer().UpdateCoin();
         } else {

@@ -16,7 +16,7 @@ public class ShopCoin : MonoBehaviour, IOnShopCoinClick {
     private List<ShopCoinItem> loadedShopCoin = new List<ShopCoinItem>();
 
     public void StartInit() {
-        IAPHandler.Instance.Init(OnInitializeIAPSuccess, OnInitializeIAPFail);
+        IAPHandler.Instance.Init(OnInitializeIAPSuccess, OnIAPFail);
     }
 
     void OnInitializeIAPSuccess(IAPItem[] items) {
@@ -49,7 +49,7 @@ public class ShopCoin : MonoBehaviour, IOnShopCoinClick {
     /// <summary>
     /// Used for both init and purchase failures, so it always hides the loading overlay.
     /// </summary>
-    void OnInitializeIAPFail(string message) {
+    void OnIAPFail(string message) {
         UIManager.Instance.CreateMessagePopup("Your purchase has failed");
         loading.SetActive(false);
     }
@@ -61,9 +61,9 @@ public class ShopCoin : MonoBehaviour, IOnShopCoinClick {
         loadedShopCoin.Add(item);
     }
 
-    #region IOnShopItemClick implementation
+    #region IOnShopCoinClick implementation
     public void OnItemClicked(IAPItem data) {
-        IAPHandler.Instance.BuyProductID(data.productId, OnBuySuccess, OnInitializeIAPFail);
+        IAPHandler.Instance.BuyProductID(data.productId, OnBuySuccess, OnIAPFail);
         AudioManager.Instance.PlaySFX(SFX.button_next);
         // The overlay stays up until OnBuySuccess or the failure callback hides it.
         loading.SetActive(true);

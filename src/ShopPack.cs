@@ -16,7 +16,7 @@ public class ShopPack : MonoBehaviour, IShopPackItemClick {
     private List<ShopPackItem> loadedPacks = new List<ShopPackItem>();
 
     public void Start() {
-        IAPHandler.Instance.Init(OnInitializeIAPSuccess, OnInitializeIAPFail);
+        IAPHandler.Instance.Init(OnInitializeIAPSuccess, OnIAPFail);
     }
 
     void OnInitializeIAPSuccess(IAPItem[] items) {
@@ -44,7 +44,7 @@ public class ShopPack : MonoBehaviour, IShopPackItemClick {
 		}
     }
 
-    void OnInitializeIAPFail(string message) {
+    void OnIAPFail(string message) {
         UIManager.Instance.CreateMessagePopup("Your purchase has failed");
         loading.SetActive(false);
     }
@@ -70,7 +70,7 @@ public class ShopPack : MonoBehaviour, IShopPackItemClick {
     #region IShopPackItemClick implementation
     public void OnShopPackItemClicked(IAPItem data) {
         AudioManager.Instance.PlaySFX(SFX.button_next);
-        IAPHandler.Instance.BuyProductID(data.productId, OnBuySuccess, OnInitializeIAPFail);
+        IAPHandler.Instance.BuyProductID(data.productId, OnBuySuccess, OnIAPFail);
         loading.SetActive(true);
     }
     #endregion

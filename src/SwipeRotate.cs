@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 /// </summary>
 public class SwipeRotate : MonoBehaviour {
 
-    Transform cube;
+    Transform target;
 
     public EventTrigger trigger;
 
@@ -31,16 +31,16 @@ public class SwipeRotate : MonoBehaviour {
     void Drag(Vector2 pos, Vector2 delta)
     {
         // One degree per pixel, inverted. A 20 px drag to the right turns it -20 degrees.
-        cube.transform.Rotate(0, delta.x * -1, 0);
+        target.transform.Rotate(0, delta.x * -1, 0);
     }
 
     public void SetTransformForRotate(Transform tr)
     {
-        cube = tr;
+        target = tr;
     }
 
     public void ResetCubeRotation()
     {
-        cube.transform.localRotation = Quaternion.identity;
+        target.transform.localRotation = Quaternion.identity;
     }
 }

@@ -90,7 +90,7 @@ public class Treadmill : MonoBehaviour
 		LaneInfo li = WorldObjectPool.Instance.GetLane(lt);
 		// When no pooled lane matches the blueprint, a random unused lane of any kind stands in.
 		if(li == null){
-			li = WorldObjectPool.Instance.GetNextNonNullLane();
+			li = WorldObjectPool.Instance.GetRandomFreeLane();
 			Debug.Log("LANES NULL "+lt.lType+lt.lPos+lt.lSpec+lt.lTheme+" Not found/not enough pool");
 		}
 

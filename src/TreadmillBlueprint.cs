@@ -7,11 +7,11 @@ using UnityEngine;
 public class TreadmillBlueprint 
 {
 	BlueprintData bpData;
-	BlueprintGenAbs iBlueprint;
+	BlueprintGenAbs generator;
 
 	public List<LaneBlueprint> GenerateNextLane()
 	{
-		return iBlueprint.GenerateNextLaneBlueprint();
+		return generator.GenerateNextLaneBlueprint();
 	}
 
 	/// <summary>
@@ -22,20 +22,20 @@ public class TreadmillBlueprint
 	{
 		bpData = WorldObjectPool.Instance.GetActiveBlueprint();
 
-		iBlueprint = GetGeneratorTheme();
-		iBlueprint.SetBPData(bpData);
+		generator = GetGeneratorTheme();
+		generator.SetBPData(bpData);
 	}
 
 	public void SetNewTheme(BlueprintData bd)
 	{
 		this.bpData = bd;
-		iBlueprint = GetGeneratorTheme();
-		iBlueprint.SetBPData(bd);
+		generator = GetGeneratorTheme();
+		generator.SetBPData(bd);
 	}
 
 	public List<LaneBlueprint> GetStartingLane()
 	{
-		return iBlueprint.GetStartingLane();
+		return generator.GetStartingLane();
 	}
 
 	/// <summary>

@@ -169,7 +169,7 @@ public sealed class UserDataManager {
 	/// Coins go down and the item count goes up together in one save, so a failed check leaves both
 	/// unchanged.
 	/// </summary>
-	public bool WillBuyBoostItem(BoostType boostType,int amount, int coinPrice){		
+	public bool TryBuyBoostItem(BoostType boostType,int amount, int coinPrice){		
 		int ownedItemIndex = -1;
 		for(int i = 0; i < userData.owned_item.Count; i++){
 			if(userData.owned_item[i].id == boostType){

@@ -208,11 +208,11 @@ public class WorldObjectPool : SingletonMonoBehaviour<WorldObjectPool>
 		{
 			ResourceRequest rr = Resources.LoadAsync<GameObject>(path);
 			yield return rr;
-			GameObject peasant = rr.asset as GameObject;
+			GameObject enemyPrefab = rr.asset as GameObject;
 
 			// Two instances per enemy type, so at most two of one type can be active together.
 			for(int i=0; i<2; ++i){
-				EnemyInfo info = Instantiate(peasant, obstaclesHolder.transform, false).GetComponent<EnemyInfo>();
+				EnemyInfo info = Instantiate(enemyPrefab, obstaclesHolder.transform, false).GetComponent<EnemyInfo>();
 				if(info == null){
 					Debug.Break();
 				}
@@ -276,7 +276,7 @@ public class WorldObjectPool : SingletonMonoBehaviour<WorldObjectPool>
 		}
 	}
 
-	public LaneInfo GetNextNonNullLane()
+	public LaneInfo GetRandomFreeLane()
 	{
 		if(this.lanes == null)
 			return null;
