@@ -33,25 +33,25 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
     {
         if(sfxSource == null)
         {
-            sfxSource = this.gameObject.AddComponent<AudioSource>() as AudioSource;
+            sfxSource = this.gameObject.AddComponent<AudioSource>();
         }
         
         if(bgmSource == null)
         {
             // BGM starts at maxBgmVol and loops; fades move between 0 and this same ceiling.
-            bgmSource = this.gameObject.AddComponent<AudioSource>() as AudioSource;  
+            bgmSource = this.gameObject.AddComponent<AudioSource>();  
             bgmSource.volume = maxBgmVol;
             bgmSource.loop = true;
         }
 
         if(sfxRepeatedSource == null)
         {
-            sfxRepeatedSource = this.gameObject.AddComponent<AudioSource>() as AudioSource; 
+            sfxRepeatedSource = this.gameObject.AddComponent<AudioSource>(); 
         }
 
         if(sfxLongSource == null)
         {
-            sfxLongSource = this.gameObject.AddComponent<AudioSource>() as AudioSource; 
+            sfxLongSource = this.gameObject.AddComponent<AudioSource>(); 
         }
         
         //set Mute based on data prefs from main menu
@@ -279,10 +279,9 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
                 {
                     yield return new WaitForFixedUpdate();
                 }
-                AudioClip clip = (rr.asset as AudioClip);
                 // Set, not added: GetSFXClip may have cached this SFX already, when it was played
                 // during the preload.
-                loadedSfx[preloadSFXs[i]] = clip;
+                loadedSfx[preloadSFXs[i]] = rr.asset as AudioClip;
             }
 
             isSFXsPreloaded = true;

@@ -417,7 +417,7 @@ public class CatController : MonoBehaviour {
         if (!GodMode && !listener.UseShield() && !invulToEnemy && !BobSkill) {
             HitObstacle();
         }else if (GodMode || killEnemy) {
-            enemy.GetComponent<EnemyInfo>().OnKilled();
+            enemy.OnKilled();
         }
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySFX(SFX.hit_enemy);
     }

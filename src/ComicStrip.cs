@@ -60,12 +60,12 @@ public class ComicStrip : MonoBehaviour
 
     bool IsInputHold()
     {
-        return Input.touchCount > 0 ? true : false;
+        return Input.touchCount > 0;
     }
 
     bool InputRemoved()
     {
-        return Input.touchCount == 0 ? true : false;
+        return Input.touchCount == 0;
     }
 
     private void CheckSwipeInput()

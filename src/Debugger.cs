@@ -11,11 +11,10 @@ public class Debugger: SingletonMonoBehaviour<Debugger>
     void Init()
     {
         DebugPrefab prefab = Resources.Load<DebugPrefab>("Prefabs/Debugger/DebugPrefab");
-        DebugPrefab newPrefab = Instantiate(prefab, UIManager.v3zero, Quaternion.identity);
+        debug = Instantiate(prefab, UIManager.v3zero, Quaternion.identity);
         // The false argument keeps UI layout values relative to the canvas instead of preserving
         // world position.
-        newPrefab.transform.SetParent(SingletonMonoBehaviour<UIManager>.Instance.canvas.transform, false);
-        debug =  newPrefab;
+        debug.transform.SetParent(SingletonMonoBehaviour<UIManager>.Instance.canvas.transform, false);
     }
 
     public void AddButton(string btnLabel, UnityAction callback)

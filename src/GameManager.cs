@@ -137,7 +137,7 @@ public sealed class GameManager
 
 		AudioManager.Instance.PlaySFX(SFX.lose);
 		UIManager.Instance.GameOverPopUp.Show(score.ToString(), coin.ToString());
-		AchievementManager.Instance.Achieve(AchievementType.Run, Mathf.FloorToInt(score));
+		AchievementManager.Instance.Achieve(AchievementType.Run, score);
 		AchievementManager.Instance.Achieve(AchievementType.Fail, 0);
 
 		Analytic.Instance.Send(AnalyticType.free_coin, coin, string.Empty);

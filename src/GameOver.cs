@@ -80,7 +80,7 @@ public class GameOver : PopupBase
     void SetScoreAndCoin(string score, string coin)
     {
         coinText.text = coin;
-        scoreText.text = (score).ToString();
+        scoreText.text = score;
         // int.Parse throws when score is not a whole number, so callers must pass digits only.
         UserDataManager.Instance.SetScore(int.Parse(score));
     }

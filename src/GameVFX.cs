@@ -250,7 +250,7 @@ public class GameVFX : MonoBehaviour
 
     public void ShieldEnd()
     {
-        shieldEndFX.gameObject.SetActive(true);
+        shieldEndFX.SetActive(true);
         // Turns the effect off again after one second; repeated calls each queue their own
         // disable.
         StartCoroutine(AutoDisable(shieldEndFX, 1f));

@@ -221,7 +221,7 @@ public class GameplayUI : PanelBase
         hd = UserDataManager.Instance.GetSelectedHero();
 
         // These two hero ids have no duration fill; every other hero shows the fill bar.
-        isSkillWithDuration = hd.id == "hana" || hd.id == "bob" ? false : true;
+        isSkillWithDuration = hd.id != "hana" && hd.id != "bob";
     }
 
     public void SkillReadyFill()

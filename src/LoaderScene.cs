@@ -10,8 +10,6 @@ public class LoaderScene : MonoBehaviour {
 
 	// Use this for initialization
 	IEnumerator Start () {
-		AsyncOperation async = SceneManager.LoadSceneAsync("main");
-		
-		yield return async;
+		yield return SceneManager.LoadSceneAsync("main");
 	}
 }

@@ -38,7 +38,7 @@ public class MainMenu : PanelBase
         swipeRotate.SetTransformForRotate(SingletonMonoBehaviour<HeroSelection>.Instance.gameObject.transform);
         if (PlayerPrefs.GetInt("rKey", 0) == 1)
         {
-            rateBtn.gameObject.SetActive(false);
+            rateBtn.SetActive(false);
         }
     }
 

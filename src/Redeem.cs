@@ -135,9 +135,8 @@ public class Redeem : PopupBase
 
         WWWForm form = new WWWForm();
         form.AddField("body", json.serialized);
-        byte[] rawData = form.data;
 
-        WWW www = new WWW(url, rawData);
+        WWW www = new WWW(url, form.data);
 
         yield return www;
         string decryptText = MTPlatformEnc.Decrypt(www.text);
@@ -173,9 +172,7 @@ public class Redeem : PopupBase
     private int getTimeStamp()
     {
         System.DateTime epochStart = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-        int cur_time = (int)(System.DateTime.UtcNow - epochStart).TotalSeconds;
-
-        return cur_time;
+        return (int)(System.DateTime.UtcNow - epochStart).TotalSeconds;
     }
 
     private void OnVoucherSuccess(VoucherData vData)

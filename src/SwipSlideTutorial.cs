@@ -66,12 +66,12 @@ public class SwipSlideTutorial : MonoBehaviour
 
     private bool InputHeld()
     {
-        return Input.touchCount > 0 ? true : false;
+        return Input.touchCount > 0;
     }
 
     private bool InputRemoved()
     {
-        return Input.touchCount == 0 ? true : false;
+        return Input.touchCount == 0;
     }
 
     private void CheckSwipeInput()

@@ -31,7 +31,7 @@ public class SwipeRotate : MonoBehaviour {
     void Drag(Vector2 pos, Vector2 delta)
     {
         // One degree per pixel, inverted. A 20 px drag to the right turns it -20 degrees.
-        target.transform.Rotate(0, delta.x * -1, 0);
+        target.Rotate(0, delta.x * -1, 0);
     }
 
     public void SetTransformForRotate(Transform tr)
@@ -41,6 +41,6 @@ public class SwipeRotate : MonoBehaviour {
 
     public void ResetCubeRotation()
     {
-        target.transform.localRotation = Quaternion.identity;
+        target.localRotation = Quaternion.identity;
     }
 }

@@ -75,12 +75,12 @@ public class SwipeTutorial : MonoBehaviour
 
 	private bool InputHeld()
     {
-		return Input.touchCount > 0 ? true : false;
+		return Input.touchCount > 0;
     }
 
 	private bool InputRemoved()
     {
-		return Input.touchCount == 0 ? true : false;
+		return Input.touchCount == 0;
     }
 
 	private void CheckSwipeInput()

@@ -162,6 +162,6 @@ public class TutorialPrefab : MonoBehaviour
         ResourceRequest req = Resources.LoadAsync("Prefabs/Tutorial/TutorialPrefab");
         yield return req;
         GameObject go = req.asset as GameObject;
-        go = (GameObject)Instantiate(go, UIManager.v3zero, Quaternion.identity);
+        go = Instantiate(go, UIManager.v3zero, Quaternion.identity);
     }
 }

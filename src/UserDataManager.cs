@@ -36,7 +36,7 @@ public sealed class UserDataManager {
 	public void Init()
 	{
 		// A missing key reads as 0, so a fresh install counts as tutorial not finished.
-		isTutorialFinished = PlayerPrefs.GetInt(tutorialKey) == 0 ? false : true;
+		isTutorialFinished = PlayerPrefs.GetInt(tutorialKey) != 0;
 		string jsonStr = PlayerPrefs.GetString(playerPrefsKey, string.Empty);
         // If nothing has been saved yet, defaults are built and written right away so later reads
         // always find data.

@@ -243,7 +243,7 @@ public class WorldObjectPool : SingletonMonoBehaviour<WorldObjectPool>
 		// inactive in the hierarchy.
 		for(int i=0; i<12; ++i){
 			GameObject go = Instantiate(dynaexplo, itemHolders.transform);
-			go.gameObject.SetActive(false);
+			go.SetActive(false);
 			dynamiteExplosion.Add(go);
 		}
 	}
