@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// Player controller for a three-lane runner. Physics is integrated by hand inside coroutines
-/// stepped on fixed updates rather than by a Rigidbody, and STATE 1 on the current gameplay is
+/// stepped on fixed updates rather than by a Rigidbody, and STATE_RUNNING on the current gameplay is
 /// treated as the only running state.
 /// </summary>
 public class CatController : MonoBehaviour {
@@ -79,7 +79,7 @@ public class CatController : MonoBehaviour {
     /// most one action.
     /// </summary>
     private void SwipeControl() {
-        if (GetCurrentGameplay().STATE == 1 && !isPlayerInputDisabled) {
+        if (GetCurrentGameplay().STATE == Gameplay.STATE_RUNNING && !isPlayerInputDisabled) {
             if (InputHeld()) {
                 if (!heldDown) {
                     inputRegistered = true;
@@ -158,7 +158,7 @@ public class CatController : MonoBehaviour {
     }
 
     private void DebuggingKeyboardController() {
-        if (GetCurrentGameplay().STATE == 1 && !isPlayerInputDisabled) {
+        if (GetCurrentGameplay().STATE == Gameplay.STATE_RUNNING && !isPlayerInputDisabled) {
             if (Input.GetKeyDown(KeyCode.UpArrow)) {
                 InputJump();
             } else if (Input.GetKeyDown(KeyCode.DownArrow) && !IsSliding()) {
@@ -298,9 +298,9 @@ public class CatController : MonoBehaviour {
     #region CORoutine
     IEnumerator CatRun() {
         anim.speed = animationSpeed;
-        yield return new WaitUntil(() => GetCurrentGameplay().STATE == 1);
+        yield return new WaitUntil(() => GetCurrentGameplay().STATE == Gameplay.STATE_RUNNING);
         GetFX().StartFollowHero();
-        while (GetCurrentGameplay().STATE == 1) {
+        while (GetCurrentGameplay().STATE == Gameplay.STATE_RUNNING) {
             // Moves in step with physics so trigger collisions line up with each movement step.
             yield return new WaitForFixedUpdate();
             MoveCatPosition();
@@ -312,8 +312,8 @@ public class CatController : MonoBehaviour {
         }
     }
     IEnumerator ScoreUpdater() {
-        yield return new WaitUntil(() => GetCurrentGameplay().STATE == 1);
-        while (GetCurrentGameplay().STATE == 1) {
+        yield return new WaitUntil(() => GetCurrentGameplay().STATE == Gameplay.STATE_RUNNING);
+        while (GetCurrentGameplay().STATE == Gameplay.STATE_RUNNING) {
             listener.UpdateScore();
             yield return new WaitForSeconds(.05f);
         }
@@ -602,7 +602,7 @@ public class CatController : MonoBehaviour {
     /// </summary>
     public void PlayStep() {
         if (GameplayManager.Instance.GetGameplay() != null 
-            && GameplayManager.Instance.GetGameplay().STATE == 1) {
+            && GameplayManager.Instance.GetGameplay().STATE == Gameplay.STATE_RUNNING) {
             SingletonMonoBehaviour<AudioManager>.Instance.PlaySFXRepeatedly(SFX.run);
         }
     }

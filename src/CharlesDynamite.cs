@@ -66,8 +66,8 @@ public class CharlesDynamite : MonoBehaviour {
     {
         // Shifts the target and the dynamite by the same -60 on z, keeping their relative offset
         // when the world is moved back.
-        targetPos += new Vector3(0, 0, -60f);
-        transform.position += new Vector3(0, 0, -60f);
+        targetPos += new Vector3(0, 0, -CatController.resetDistance);
+        transform.position += new Vector3(0, 0, -CatController.resetDistance);
     }
 
     void ThrowExtraDynamite()

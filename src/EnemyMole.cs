@@ -31,10 +31,10 @@ public class EnemyMole : EnemyRoutine {
         // Picks 0, 1 or 2 with equal odds: the middle, right or left lane.
         switch (Random.Range(0,3)) {
             case 1:
-                this.transform.position += new Vector3(1.5f, 0, 0);
+                this.transform.position += new Vector3(CatController.POS_RIGHT, 0, 0);
                 break;
             case 2:
-                this.transform.position += new Vector3(-1.5f, 0, 0);
+                this.transform.position += new Vector3(CatController.POS_LEFT, 0, 0);
                 break;
         }
     }

@@ -25,7 +25,7 @@ public class Gameplay : SingletonMonoBehaviour<Gameplay>, GameplayListener
 	public Canvas uicanvas;
 	public Camera rendercam;
 	public GameObject fxCamStartDash;
-	public float movementSpeed = 10;
+	public float movementSpeed = Config.normalSpeed;
 
 	CatController control;
 	GameplayUI gUI;
@@ -56,7 +56,7 @@ public class Gameplay : SingletonMonoBehaviour<Gameplay>, GameplayListener
 	{
 		gameCam.Hiding();
 		// Distance before the next theme switch, redrawn after each switch in AddDistance.
-		distanceToChange = UnityEngine.Random.Range(150f, 500f);
+		distanceToChange = UnityEngine.Random.Range(Config.minDistanceToChangeTheme, Config.maxDistanceToChangeTheme);
 		gUI = UIManager.Instance.GamePlayUI;
 		uicanvas = UIManager.Instance.canvas;
 		rendercam = GameObject.Find("RenderCamera").GetComponent<Camera>();
@@ -104,7 +104,7 @@ public class Gameplay : SingletonMonoBehaviour<Gameplay>, GameplayListener
 		ResetVariable();
 		STATE = STATE_NOTHING;
 		control.StopAllCoroutines();
-		movementSpeed = 10f;
+		movementSpeed = Config.normalSpeed;
 		fxCamStartDash.SetActive(false);
 		RemoveHero();
 		treadmill.ClearAllLanes();
@@ -647,7 +647,7 @@ public class Gameplay : SingletonMonoBehaviour<Gameplay>, GameplayListener
 		if (updatedDistanceChange > distanceToChange)
 		{
 			updatedDistanceChange = 0;
-			distanceToChange = UnityEngine.Random.Range(150f, 500f);
+			distanceToChange = UnityEngine.Random.Range(Config.minDistanceToChangeTheme, Config.maxDistanceToChangeTheme);
 			WorldObjectPool.Instance.SwitchBlueprint();
 			treadmill.SetNewTheme(WorldObjectPool.Instance.GetActiveBlueprint());
 		}
@@ -671,7 +671,7 @@ public class Gameplay : SingletonMonoBehaviour<Gameplay>, GameplayListener
 
 	private IEnumerator DashingEnd()
 	{
-		float dashSpeed = 25f;
+		float dashSpeed = Config.dashSpeed;
 		gUI.SkillStartGame();
 		SetMovementSpeed(dashSpeed);
 		control.GodMode = true;
@@ -681,7 +681,7 @@ public class Gameplay : SingletonMonoBehaviour<Gameplay>, GameplayListener
 		yield return new WaitForSeconds(5f);
 		// Deceleration starts after 5.2 seconds: 0.1 per fixed step from 25 down to 10, about 150
 		// steps, then exact speed 10.
-		while(dashSpeed > 10f)
+		while(dashSpeed > Config.normalSpeed)
 		{
 			yield return new WaitForFixedUpdate();
 			dashSpeed -= 0.1f;
@@ -689,7 +689,7 @@ public class Gameplay : SingletonMonoBehaviour<Gameplay>, GameplayListener
 		}
 		AudioManager.Instance.PlaySFX(SFX.end_dash);
 		control.GodMode = false;
-		SetMovementSpeed(10f);
+		SetMovementSpeed(Config.normalSpeed);
 	}
 
 	private IEnumerator Blinking()
@@ -705,7 +705,7 @@ public class Gameplay : SingletonMonoBehaviour<Gameplay>, GameplayListener
 		}
 		gameSFX.ShowReviveInv(false);
 		control.meshes.ShowAllMeshes(true);
-		SetMovementSpeed(10f);
+		SetMovementSpeed(Config.normalSpeed);
 	}
 
 	private IEnumerator StartDashVfx()
@@ -724,7 +724,7 @@ public class Gameplay : SingletonMonoBehaviour<Gameplay>, GameplayListener
 		ShowMagnetBlinking();
 		fxCamStartDash.SetActive(false);
 		control.meshes.ShowAllMeshes(true);
-		SetMovementSpeed(10f);
+		SetMovementSpeed(Config.normalSpeed);
 	}
 
 	private void ShowMagnetBlinking()

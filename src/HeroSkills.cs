@@ -36,7 +36,7 @@ public class HeroSkills
         // Coroutines run on Gameplay, so StopGame's gameObject.SetActive(false) stops them midway.
         cat.GetCurrentGameplay().StartCoroutine(OliverFlying(cat));
         AudioManager.Instance.PlaySFX(SFX.oliverskill_startjump);
-        Analytic.Instance.SendUseItems(AnalyticType.use_hero_skill, Config.heroes_id[0]);
+        Analytic.Instance.SendUseItems(AnalyticType.use_hero_skill, Config.heroes_id[(int)HeroName.OLIVER]);
 		return true;
     }
 
@@ -77,7 +77,7 @@ public class HeroSkills
         AudioManager.Instance.PlaySFX(SFX.activate_shield);
         AchievementManager.Instance.Achieve(AchievementType.BobSkill);
         cat.GetSkillControl().StartCastSequence();
-		Analytic.Instance.SendUseItems(AnalyticType.use_hero_skill, Config.heroes_id[1]);
+		Analytic.Instance.SendUseItems(AnalyticType.use_hero_skill, Config.heroes_id[(int)HeroName.BOB]);
 		return true;
     }
 
@@ -89,7 +89,7 @@ public class HeroSkills
         cat.GetCurrentGameplay().StartCoroutine(NoirDurationEffect(cat));
         AchievementManager.Instance.Achieve(AchievementType.NoirSkill);
         AudioManager.Instance.PlaySFX(SFX.noirskill_on);
-		Analytic.Instance.SendUseItems(AnalyticType.use_hero_skill, Config.heroes_id[2]);
+		Analytic.Instance.SendUseItems(AnalyticType.use_hero_skill, Config.heroes_id[(int)HeroName.NOIR]);
 		return true;
     }
 
@@ -122,7 +122,7 @@ public class HeroSkills
 
         ResetSpeedEnemy();
         // Speed returns to 10, not to any value set before the skill.
-        cat.SetMovementSpeed(10f);
+        cat.SetMovementSpeed(Config.normalSpeed);
         cat.GetSkillControl().EndCastSequence();
         AudioManager.Instance.PlaySFX(SFX.noirskill_off);
     }
@@ -167,7 +167,7 @@ public class HeroSkills
         }
 
         cat.GetCurrentGameplay().StartCoroutine(HugoDurationEffect(cat));
-		Analytic.Instance.SendUseItems(AnalyticType.use_hero_skill, Config.heroes_id[5]);
+		Analytic.Instance.SendUseItems(AnalyticType.use_hero_skill, Config.heroes_id[(int)HeroName.HUGO]);
 		return true;
     }
 
@@ -195,7 +195,7 @@ public class HeroSkills
         AchievementManager.Instance.Achieve(AchievementType.CharlesSkill);
         cat.GetCurrentGameplay().StartCoroutine(CharlesSkillDuration(cat));
 
-		Analytic.Instance.SendUseItems(AnalyticType.use_hero_skill, Config.heroes_id[3]);
+		Analytic.Instance.SendUseItems(AnalyticType.use_hero_skill, Config.heroes_id[(int)HeroName.CHARLES]);
 		return true;
     }
 
@@ -213,7 +213,7 @@ public class HeroSkills
             return false;
 
         cat.GetCurrentGameplay().StartCoroutine(MuraSkillDuration(cat));
-		Analytic.Instance.SendUseItems(AnalyticType.use_hero_skill, Config.heroes_id[6]);
+		Analytic.Instance.SendUseItems(AnalyticType.use_hero_skill, Config.heroes_id[(int)HeroName.MURA]);
 		return true;
     }
 

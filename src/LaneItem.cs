@@ -98,11 +98,11 @@ public class LaneItem : MonoBehaviour
         switch (pos)
         {
             case LanePosition.Left:
-                return -1.5f;
+                return CatController.POS_LEFT;
             case LanePosition.Mid:
-                return 0f;
+                return CatController.POS_MID;
             case LanePosition.Right:
-                return 1.5f;
+                return CatController.POS_RIGHT;
             default:
                 return 0f;
         }

@@ -75,10 +75,10 @@ public class MainMenu : PanelBase
         {
             if (isSuccess)
             {
-                SingletonMonoBehaviour<UIManager>.Instance.CreateMessagePopup("You got " + 500 + " Coins");
-                UserDataManager.Instance.AddCoin(500);
+                SingletonMonoBehaviour<UIManager>.Instance.CreateMessagePopup("You got " + Config.adsRewardCoin + " Coins");
+                UserDataManager.Instance.AddCoin(Config.adsRewardCoin);
                 SingletonMonoBehaviour<UIManager>.Instance.GetCoinContainer().UpdateCoin();
-                Analytic.Instance.Send(AnalyticType.free_coin, 500, string.Empty);
+                Analytic.Instance.Send(AnalyticType.free_coin, Config.adsRewardCoin, string.Empty);
             }
             else
             {

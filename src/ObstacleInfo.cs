@@ -298,19 +298,19 @@ public class ObstacleInfo : MonoBehaviour
     void SetSmallLeft()
     {
         blockedPos = LanePosition.Left;
-        transform.position = new Vector3(-1.5f, transform.position.y, transform.position.z);
+        transform.position = new Vector3(CatController.POS_LEFT, transform.position.y, transform.position.z);
     }
 
     void SetSmallMid()
     {
         blockedPos = LanePosition.Mid;
-        transform.position = new Vector3(0f, transform.position.y, transform.position.z);
+        transform.position = new Vector3(CatController.POS_MID, transform.position.y, transform.position.z);
     }
 
     void SetSmallRight()
     {
         blockedPos = LanePosition.Right;
-        transform.position = new Vector3(1.5f, transform.position.y, transform.position.z);
+        transform.position = new Vector3(CatController.POS_RIGHT, transform.position.y, transform.position.z);
     }
 
     void SetMediumRight()

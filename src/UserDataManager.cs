@@ -329,6 +329,6 @@ public class UserData{
 		for(int i = 0; i < boostData.Length; ++i){
 			owned_item.Add(new OwnedItem(boostData[i].boost_type, 0));
 		}
-		coin = 0;
+		coin = Config.initial_coin;
 	}
 }

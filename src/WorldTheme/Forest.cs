@@ -80,7 +80,7 @@ namespace WorldTheme
     /// </summary>
     public class Village : BlueprintGenAbs
     {
-        int walled = 1;
+        int walled = (int)LaneSpecial.None;
         /// <summary>
         /// Counts down lanes left in the current wall stretch; a new stretch can only begin when it
         /// reaches 0.
@@ -114,7 +114,7 @@ namespace WorldTheme
                 // 10% chance to activate big sign and wall activation
                 if (wall == 9)
                 {
-                    walled = 2;
+                    walled = (int)LaneSpecial.Walled;
                     wallStreak = 5;
                     laneBlueprint.Add(new LaneBlueprint(LaneType.Primary, LanePosition.All, LaneSpecial.SpecialTag1, BlueprintTheme.Village));
                     laneBlueprint.Add(new LaneBlueprint(LaneType.Primary, LanePosition.All, LaneSpecial.WallStart, BlueprintTheme.Village));
@@ -123,7 +123,7 @@ namespace WorldTheme
                 // lanes.
                 else if (wall == 0)
                 {
-                    walled = 2;
+                    walled = (int)LaneSpecial.Walled;
                     wallStreak = 5;
                     laneBlueprint.Add(new LaneBlueprint(LaneType.Primary, LanePosition.All, LaneSpecial.SpecialTag2, BlueprintTheme.Village));
                     laneBlueprint.Add(new LaneBlueprint(LaneType.Primary, LanePosition.All, LaneSpecial.WallStart, BlueprintTheme.Village));
@@ -149,7 +149,7 @@ namespace WorldTheme
         {
             var pos = GetRandomLanePosition();
             // No Cliff lane while walled; only its end piece is placed.
-            if (walled != 2)
+            if (walled != (int)LaneSpecial.Walled)
             {
                 laneBlueprint.Add(new LaneBlueprint(LaneType.Cliff, pos, LaneSpecial.None, BlueprintTheme.Village).SetSpecial(walled));
             }
@@ -168,7 +168,7 @@ namespace WorldTheme
             // After the bridge a wall always starts, for 5 lanes.
             laneBlueprint.Add(new LaneBlueprint(LaneType.Bridge, GetRandomLanePosition(), LaneSpecial.None, BlueprintTheme.Village));
             laneBlueprint.Add(new LaneBlueprint(LaneType.Primary, LanePosition.All, LaneSpecial.WallStart, BlueprintTheme.Village));
-            walled = 2;
+            walled = (int)LaneSpecial.Walled;
             wallStreak = 5;
         }
 
@@ -183,7 +183,7 @@ namespace WorldTheme
                 wallStreak--;
                 if (wallStreak == 0)
                 {
-                    walled = 1;
+                    walled = (int)LaneSpecial.None;
                 }
             }
         }
@@ -192,7 +192,7 @@ namespace WorldTheme
         {
             var startingBp = new List<LaneBlueprint>();
 
-            walled = 2;
+            walled = (int)LaneSpecial.Walled;
             // Streak 0 makes the first primary lane after the start roll for a wall.
             wallStreak = 0;
             startingBp.Add(new LaneBlueprint(LaneType.Primary, LanePosition.All, LaneSpecial.SpecialTag1, BlueprintTheme.Village));
@@ -207,7 +207,7 @@ namespace WorldTheme
             startingBp.Add(new LaneBlueprint(LaneType.Primary, LanePosition.All, LaneSpecial.Walled, BlueprintTheme.Village));
             startingBp.Add(new LaneBlueprint(LaneType.OneCliffEnd, GetRandomLanePosition(), LaneSpecial.None, BlueprintTheme.Village).SetSpecial(walled));
             startingBp.Add(new LaneBlueprint(LaneType.Primary, LanePosition.All, LaneSpecial.Walled, BlueprintTheme.Village));
-            walled = 1;
+            walled = (int)LaneSpecial.None;
 
             return startingBp;
         }
