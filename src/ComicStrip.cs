@@ -173,6 +173,6 @@ public class ComicStrip : MonoBehaviour
         // The saved key records that the comic has been seen.
         Destroy(gameObject);
         GameManager.Instance.ToMainMenu();
-        PlayerPrefs.SetInt("cKey", 1);
+        PlayerPrefs.SetInt(Config.comicKey, 1);
     }
 }

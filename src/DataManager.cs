@@ -20,7 +20,7 @@ public sealed class DataManager : SingletonMonoBehaviour<DataManager>
     /// </summary>
     IEnumerator _Init(Action OnFinish)
     {
-        yield return StartCoroutine(LoadTextAsset("raw_data", "game_matrix"));
+        yield return StartCoroutine(LoadTextAsset(Config.rawDataPath, Config.gameMatrixName));
         // Throws if the asset is missing or is not a TextAsset, and OnFinish is then never called.
         var _gameMatrixData = JsonUtility.FromJson<GameMatrixData>((rr.asset as TextAsset).text);
         GameMatrix.iap_coin_reward = _gameMatrixData.iap_coin_reward;
@@ -30,7 +30,7 @@ public sealed class DataManager : SingletonMonoBehaviour<DataManager>
         GameMatrix.iap_pack_3_reward = _gameMatrixData.iap_pack_3_reward.ToArray();
         GameMatrix.iap_pack_4_reward = _gameMatrixData.iap_pack_4_reward.ToArray();
 
-        yield return StartCoroutine(LoadTextAsset("raw_data", "boost_data"));
+        yield return StartCoroutine(LoadTextAsset(Config.rawDataPath, Config.boostData));
         var cont = JsonUtility.FromJson<BoostDataContainer>((rr.asset as TextAsset).text);
         this.boostData = cont.boost_data;
 
@@ -40,7 +40,7 @@ public sealed class DataManager : SingletonMonoBehaviour<DataManager>
         // throw and stops Init.
         for(int i = 0; i < Config.heroes_id.Length; ++i)
         {
-            yield return StartCoroutine(LoadTextAsset("raw_data/heroes", Config.heroes_id[i]));
+            yield return StartCoroutine(LoadTextAsset(Config.heroesRawDataPath, Config.heroes_id[i]));
             var hd = JsonUtility.FromJson<HeroData>((rr.asset as TextAsset).text);
             heroData.Add(Config.heroes_id[i], hd);
         }

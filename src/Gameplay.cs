@@ -66,7 +66,7 @@ public class Gameplay : SingletonMonoBehaviour<Gameplay>, GameplayListener
 
 	private void LoadHero(HeroData selected)
 	{
-		GameObject heroPrefab = Resources.Load<GameObject>("Prefabs/Heroes/" + selected.name);
+		GameObject heroPrefab = Resources.Load<GameObject>(Config.HERO_PREFAB_PATH + selected.name);
 		GameObject ins = Instantiate(heroPrefab, transform, false);
 		control = ins.GetComponent<CatController>();
 		display = ins.GetComponent<IHeroDisplay>();

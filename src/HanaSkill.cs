@@ -111,7 +111,7 @@ public class HanaSkill : MonoBehaviour, IHeroSkillCtrl {
     void ContinueRunning()
     {
         cat.GodMode = false;
-        cat.anim.Play("ClipRun");
+        cat.anim.Play(CatController.HERO_RUN);
         cat.GetFX().hanaSmokeFX.SetActive(true);
         cat.meshes.ShowAllMeshes(true);
         cat.GetFX().blobFX.SetActive(true);

@@ -47,7 +47,7 @@ public class HeroSelection : SingletonMonoBehaviour<HeroSelection>
 
     private void LoadHeroModelsFromResources(string path)
     {
-        SingletonMonoBehaviour<RescMgr>.Instance.GetGameObject("Prefabs/Heroes/" + path, OnHeroLoaded);
+        SingletonMonoBehaviour<RescMgr>.Instance.GetGameObject(Config.HERO_PREFAB_PATH + path, OnHeroLoaded);
     }
 
     private void OnHeroLoaded(GameObject prefab)

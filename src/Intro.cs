@@ -4,7 +4,7 @@ public class Intro : PanelBase
 {
 	public void ClickPlay()
 	{
-		if (PlayerPrefs.GetInt("cKey", 0) == 0)
+		if (PlayerPrefs.GetInt(Config.comicKey, 0) == 0)
 		{
 			GameManager.Instance.ToComicStrip();
 		}

@@ -36,7 +36,7 @@ public class MainMenu : PanelBase
     private void Start()
     {
         swipeRotate.SetTransformForRotate(SingletonMonoBehaviour<HeroSelection>.Instance.gameObject.transform);
-        if (PlayerPrefs.GetInt("rKey", 0) == 1)
+        if (PlayerPrefs.GetInt(Config.rateKey, 0) == 1)
         {
             rateBtn.SetActive(false);
         }
@@ -114,13 +114,13 @@ public class MainMenu : PanelBase
 
         if (data.id == UserDataManager.Instance.GetSelectedHero().id)
         {
-            unlockLabel.text = "Equipped";
+            unlockLabel.text = CopyText.EQUIPPED;
             unlockOrEquipImg.sprite = sprEquiped;
             coinUnlock.gameObject.SetActive(false);
         }
         else if (IsHeroUnlocked())
         {
-            unlockLabel.text = "Equip";
+            unlockLabel.text = CopyText.EQUIP;
             unlockOrEquipImg.sprite = sprUnlock;
             coinUnlock.gameObject.SetActive(false);
         }
@@ -167,11 +167,11 @@ public class MainMenu : PanelBase
     {
         if (IsHeroUnlocked())
         {
-            if (unlockLabel.text == "Equip")
+            if (unlockLabel.text == CopyText.EQUIP)
             {
                 SingletonMonoBehaviour<AudioManager>.Instance.PlaySFX(SFX.button_next);
                 UserDataManager.Instance.SetSelectedHero(Config.heroes_id[currentSelectedHero]);
-                unlockLabel.text = "Equipped";
+                unlockLabel.text = CopyText.EQUIPPED;
                 unlockOrEquipImg.sprite = sprEquiped;
                 coinUnlock.gameObject.SetActive(false);
             }
@@ -186,7 +186,7 @@ public class MainMenu : PanelBase
     {
         HeroData data = SingletonMonoBehaviour<DataManager>.Instance.GetData(Config.heroes_id[currentSelectedHero]);
 
-        string message = string.Format("Unlock {0} with \n{1} Coin?", data.name, data.unlock_price);
+        string message = string.Format(CopyText.UNLOCK_HERO, data.name, data.unlock_price);
 
         SingletonMonoBehaviour<UIManager>.Instance.CreateConfirmPopUp(message,
             delegate
@@ -199,12 +199,12 @@ public class MainMenu : PanelBase
     {
         if (!UserDataManager.Instance.UnlockHero(Config.heroes_id[index]))
         {
-            SingletonMonoBehaviour<UIManager>.Instance.CreateConfirmPopUp("Not enough coin, do you want to go to Coin shop?",
+            SingletonMonoBehaviour<UIManager>.Instance.CreateConfirmPopUp(CopyText.NOT_ENOUGH_COIN_GO_SHOP,
                 () => { SingletonMonoBehaviour<UIManager>.Instance.ShowPopup(Popup.ShopContainer, ShopState.Coin); }, null);
         }
         else
         {
-            unlockLabel.text = "Equip";
+            unlockLabel.text = CopyText.EQUIP;
             SingletonMonoBehaviour<UIManager>.Instance.GetCoinContainer().UpdateCoin();
             coinUnlock.gameObject.SetActive(false);
         }
@@ -251,7 +251,7 @@ public class MainMenu : PanelBase
     public void DisableRate()
     {
         rateBtn.SetActive(false);
-        PlayerPrefs.SetInt("rKey", 1);
+        PlayerPrefs.SetInt(Config.rateKey, 1);
     }
 
     public override void Hide()

@@ -40,13 +40,13 @@ public class Redeem : PopupBase
 
     private Dictionary<string, int> packNameToSprite = new Dictionary<string, int>()
     {
-        { "coin_1", 0 },
-        { "coin_2", 1 },
-        { "coin_3", 2 },
-        { "pack_1", 3 },
-        { "pack_2", 4 },
-        { "pack_3", 5 },
-        { "pack_4", 6 }
+        { Config.iap_coin_1, 0 },
+        { Config.iap_coin_2, 1 },
+        { Config.iap_coin_3, 2 },
+        { Config.iap_pack_1, 3 },
+        { Config.iap_pack_2, 4 },
+        { Config.iap_pack_3, 5 },
+        { Config.iap_pack_4, 6 }
     };
 
     void Start()
@@ -67,7 +67,7 @@ public class Redeem : PopupBase
         voucherToRedeem = redeemCode.text;
         if (string.IsNullOrEmpty(voucherToRedeem))
         {
-            StartCoroutine(ChangeText("YOU MUST INPUT THE VOUCHER CODE", redeemLabel));
+            StartCoroutine(ChangeText(CopyText.VOUCHER_EMPTY, redeemLabel));
         }
         else
         {
@@ -79,7 +79,7 @@ public class Redeem : PopupBase
     public void ClickClose()
     {
         redeemCode.text = string.Empty;
-        StartCoroutine(ChangeText("INPUT YOUR VOUCHER CODE", redeemLabel));
+        StartCoroutine(ChangeText(CopyText.VOUCHER_READY, redeemLabel));
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySFX(SFX.button_back);
         PlayCloseAnimation();
 
@@ -144,11 +144,11 @@ public class Redeem : PopupBase
 
         if (vData == null)
         {
-            OnVoucherFail("YOUR VOUCHER IS NOT VALID\nPLEASE TRY AGAIN");
+            OnVoucherFail(CopyText.VOUCHER_FAIL);
         }
         else if (savedVouchers.Contains(vData.voucher_code))
         {
-            OnVoucherFail("THE VOUCHER CODE IS ALREADY USED");
+            OnVoucherFail(CopyText.VOUCHER_REDEEMED);
         }
         else
         {
@@ -161,7 +161,7 @@ public class Redeem : PopupBase
             }
             else
             {
-                OnVoucherFail("YOUR VOUCHER IS NOT VALID\nPLEASE TRY AGAIN");
+                OnVoucherFail(CopyText.VOUCHER_FAIL);
             }
         }
 

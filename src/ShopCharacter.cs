@@ -59,7 +59,7 @@ public class ShopCharacter : PopupBase, IOnShopCharaClick {
         // A failed unlock is taken as too few coins and offers the coin shop; either way the coin
         // display and every row refresh below.
         if (UserDataManager.Instance.UnlockHero(Config.heroes_id[index]) == false) {
-            UIManager.Instance.CreateConfirmPopUp("Not enough coin, do you want to go to Coin shop?", () => {
+            UIManager.Instance.CreateConfirmPopUp(CopyText.NOT_ENOUGH_COIN_GO_SHOP, () => {
                 UIManager.Instance.ShowPopup(Popup.ShopContainer, ShopState.Coin);
             }, null);
         }

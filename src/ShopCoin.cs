@@ -50,7 +50,7 @@ public class ShopCoin : MonoBehaviour, IOnShopCoinClick {
     /// Used for both init and purchase failures, so it always hides the loading overlay.
     /// </summary>
     void OnIAPFail(string message) {
-        UIManager.Instance.CreateMessagePopup("Your purchase has failed");
+        UIManager.Instance.CreateMessagePopup(CopyText.IAP_FAIL);
         loading.SetActive(false);
     }
 

@@ -45,7 +45,7 @@ public class ShopPack : MonoBehaviour, IShopPackItemClick {
     }
 
     void OnIAPFail(string message) {
-        UIManager.Instance.CreateMessagePopup("Your purchase has failed");
+        UIManager.Instance.CreateMessagePopup(CopyText.IAP_FAIL);
         loading.SetActive(false);
     }
 
