@@ -22,18 +22,12 @@ public class SkillTests
 	/// Unlocks and equips the hero at that place in the menu, then plays a run of the seed's track with the route.
 	static string Play(int hero, string route, int seed = 0)
 	{
-		string menu = "wait 3\ntap Intro.ClickPlay\ntap ComicStrip.OnCloseButtonPressed\ntap TutorialPrefab.SkipTutorial\nwait 1\n";
+		string menu = HostRun.ToMenu;
 		if (hero > 0)
 			menu += string.Concat(Enumerable.Repeat("tap MainMenu.ClickWatch\ntap MessagePopup.OnOkClicked\n", 2))
 				+ string.Concat(Enumerable.Repeat("tap MainMenu.OnSelectHeroRightClicked\n", hero))
 				+ "tap MainMenu.ClickEquipOrUnlock\ntap ConfirmPopup.OnOkClicked\ntap MainMenu.ClickEquipOrUnlock\n";
 		return HostRun.Play(menu + "tap MainMenu.ClickPlay\nseed " + seed + "\ntap PreparePlay.ClickPlay\n" + route);
-	}
-
-	/// What each run of the command printed.
-	static string[] After(string output, string command)
-	{
-		return output.Split("> " + command + "\n").Skip(1).Select(s => s.Split("> ")[0]).ToArray();
 	}
 
 	/// A value of the hero line printed by world: x, y, z or speed.
@@ -51,14 +45,14 @@ public class SkillTests
 	/// Asserts that this many of the skill button's taps used the hero's skill.
 	static void Used(string output, string hero, int taps)
 	{
-		Assert.Equal(taps, After(output, Tap.Trim()).Count(t => t.Contains("use_hero_skill {item_id=" + hero + "}")));
+		Assert.Equal(taps, RunTests.After(output, Tap.Trim()).Count(t => t.Contains("use_hero_skill {item_id=" + hero + "}")));
 	}
 
 	[Fact]
 	public void OliverFliesOverTheBlockAndATapBeforeFullDoesNothing()
 	{
 		string output = Play(0, Tap + ThirdOrb + "screen\n" + Tap + "wait 0.3\nworld\nwait 5.3\nworld\nscreen\n");
-		string[] taps = After(output, Tap.Trim()), worlds = After(output, "world"), screens = After(output, "screen");
+		string[] taps = RunTests.After(output, Tap.Trim()), worlds = RunTests.After(output, "world"), screens = RunTests.After(output, "screen");
 		Assert.Equal("tapped GameplayUI.OnSkillClicked\n", taps[0]);
 		Assert.Equal(3, Hud(screens[0], 2));
 		Assert.Contains("use_hero_skill {item_id=oliver}", taps[1]);
@@ -73,7 +67,7 @@ public class SkillTests
 	public void BobsShieldTakesTheNextHitOnly()
 	{
 		string output = Play(1, ThirdOrb + Tap + Tap + "wait 0.6\nworld\nswipe left\nwait 1\nworld\n");
-		string[] worlds = After(output, "world");
+		string[] worlds = RunTests.After(output, "world");
 		Used(output, "bob", 1);
 		Assert.Contains("lane=mid state=run", worlds[0]);
 		Assert.True(Hero(worlds[0], "z") > 21);
@@ -85,7 +79,7 @@ public class SkillTests
 	{
 		string output = Play(2, FourthOrb + Tap + "wait 0.4\nswipe down\nwait 1\nworld\nwait 0.5\nswipe right\nwait 1\nworld\n"
 			+ "wait 0.85\nswipe up\nwait 3\nswipe left\nwait 1.2\nworld\n");
-		string[] worlds = After(output, "world");
+		string[] worlds = RunTests.After(output, "world");
 		Used(output, "noir", 1);
 		Assert.Equal(new[] { 9f, 8f, 10f }, worlds.Select(w => Hero(w, "speed")));
 		Assert.Contains("state=run", worlds[2]);
@@ -99,7 +93,7 @@ public class SkillTests
 		string output = Play(2, "wait 8.9\nswipe right\nwait 1.3\nswipe left\nwait 0.5\n" + Tap + "wait 1.4\nswipe right\nwait 1.55\n"
 			+ "world\nwait 0.1\nworld\nwait 0.1\nworld\nwait 0.1\nworld\n", 141);
 		Used(output, "noir", 1);
-		Assert.Equal(new[] { 3.76f, 3.56f, 3.36f, 3.16f }, After(output, "world")
+		Assert.Equal(new[] { 3.76f, 3.56f, 3.36f, 3.16f }, RunTests.After(output, "world")
 			.Select(w => Hero(Regex.Match(w, "enemy KNIGHT x=1.45 .*").Value, "z")));
 	}
 
@@ -107,7 +101,7 @@ public class SkillTests
 	public void CharlesBlowsUpTheBarAhead()
 	{
 		string output = Play(3, FourthOrb + "world\n" + Tap + "wait 0.6\nworld\nwait 0.7\nworld\n");
-		string[] worlds = After(output, "world");
+		string[] worlds = RunTests.After(output, "world");
 		Used(output, "charles", 1);
 		Assert.Contains("obstacle Slide x=-1.5 z=30", worlds[0]);
 		Assert.DoesNotContain("obstacle Slide x=-1.5 z=30", worlds[1]);
@@ -119,9 +113,9 @@ public class SkillTests
 	public void HanaDodgesTheFirstEnemyOnceFull()
 	{
 		string output = Play(4, FifthOrb + "screen\n" + Tap + "swipe right\nwait 1.15\nswipe up\nwait 2.5\nworld\nwait 4\nworld\nscreen\n");
-		string[] worlds = After(output, "world"), screens = After(output, "screen");
+		string[] worlds = RunTests.After(output, "world"), screens = RunTests.After(output, "screen");
 		Assert.Equal(3, Hud(screens[0], 2));
-		Assert.Equal("tapped GameplayUI.OnSkillClicked\n", After(output, Tap.Trim())[0]);
+		Assert.Equal("tapped GameplayUI.OnSkillClicked\n", RunTests.After(output, Tap.Trim())[0]);
 		Assert.Contains("enemy MOLE x=0 z=30", worlds[0]);
 		Assert.Contains("[Social] achievement HanaSkill", output);
 		Assert.Contains("lane=mid state=run", worlds[1]);
@@ -133,7 +127,7 @@ public class SkillTests
 	public void HugoCountsEachCoinTwice()
 	{
 		string output = Play(5, FifthOrb + "screen\n" + Tap + "swipe right\nwait 1.1\nscreen\n");
-		string[] screens = After(output, "screen");
+		string[] screens = RunTests.After(output, "screen");
 		Used(output, "hugo", 1);
 		Assert.Equal(5, Hud(screens[0], 2));
 		// The five coins of the mid lane's column at z 46-51, and its orb filling the skill again.
@@ -145,7 +139,7 @@ public class SkillTests
 	public void MuraRunsThroughTheMole()
 	{
 		string output = Play(6, FifthOrb + "swipe right\nwait 0.3\n" + Tap + "wait 0.85\nswipe up\nwait 2.5\nworld\nwait 1.3\nworld\n");
-		string[] worlds = After(output, "world");
+		string[] worlds = RunTests.After(output, "world");
 		Used(output, "mura", 1);
 		Assert.Contains("enemy MOLE x=0 z=30", worlds[0]);
 		Assert.Contains("lane=mid state=run", worlds[1]);
