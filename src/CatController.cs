@@ -5,8 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// Player controller for a three-lane runner. Physics is integrated by hand inside coroutines
-/// stepped on fixed updates rather than by a Rigidbody, and STATE_RUNNING on the current gameplay is
-/// treated as the only running state.
+/// stepped on fixed updates rather than by a Rigidbody, and STATE_RUNNING on the current gameplay
+/// is treated as the only running state.
 /// </summary>
 public class CatController : MonoBehaviour {
     #region Constants
